@@ -1,0 +1,206 @@
+using Newtonsoft.Json;
+using System;
+using System.Linq;
+using System.Net;
+
+namespace TELRERIX.Data
+{
+    class Part
+    {
+        public string PartNumber { get; set; }
+        public int Type { get; set; }
+        public string Data { get; set; }
+        public string Symbol { get; set; }
+        public string Footprint { get; set; }
+        public string FootprintName { get; set; }
+        public string Description { get; set; }
+        public string LongDescription { get; set; }
+        public string CaseCode { get; set; }
+        public string Manufacturer { get; set; }
+        public string Datasheet { get; set; }
+        public string ArtifactUrl { get; set; }
+        public string PinNumbers { get; set; }
+        public string MountingType { get; set; }
+        public string Status { get; set; }
+        public string FootprintDate { get; set; }
+        public string SymbolName { get; set; }
+        public string PinQuality { get; set; }
+        public string Comments { get; set; }
+        public string StepFilename { get; set; }
+        public string QualificationLevel { get; set; }
+        public string Voltage { get; set; }
+        public string Tolerance { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class CustomWebRequest : IWebRequestCreate
+    {
+        private static string CADQID = "{00000000-0000-0000-0000-000000000000}";
+
+        /// <summary>
+        /// Every request made here carries the fixed app id plus the current session id and token,
+        /// read at creation time.
+        /// </summary>
+        public static System.Net.WebRequest Create(Uri uri)
+        {
+            var webReq = WebRequest.Create(uri);
+            webReq.Headers["AUTHID"] = CADQID;
+            webReq.Headers["AUTHSessionId"] = HttpConnection.SessionId;
+            webReq.Headers["AUTHSessionToken"] = HttpConnection.Token;
+
+            return webReq;
+        }
+
+        public static System.Net.WebRequest Create(string s)
+        {
+            // Throws UriFormatException if the string is not an absolute URI.
+            return Create(new Uri(s));
+        }
+
+        /// <summary>
+        /// Explicit interface form so the type can be registered as a WebRequest creator; it routes
+        /// to the static Create.
+        /// </summary>
+        System.Net.WebRequest IWebRequestCreate.Create(Uri uri)
+        {
+            return Create(uri);
+        }
+    }
+
+    /// <summary>
+    /// Field names follow the service's snake_case JSON keys through JsonProperty; part_type
+    /// arrives as a string, unlike Part.Type.
+    /// </summary>
+    public class FpxData
+    {
+        [JsonProperty("part_type")]
+        public string Type;
+
+        [JsonProperty("data")]
+        public string Data;
+
+        [JsonProperty("footprint_name")]
+        public string FootprintName;
+
+        [JsonProperty("physical_description")]
+        public string PhysicalDescription;
+
+        [JsonProperty("case_code")]
+        public string CaseCode;
+
+        [JsonProperty("manufacturer")]
+        public string Manufacturer;
+
+        [JsonProperty("part_number")]
+        public string PartNumber;
+
+        [JsonProperty("logical_description")]
+        public string LogicalDescription;
+
+        [JsonProperty("datasheet")]
+        public string Datasheet;
+
+        [JsonProperty("footprint")]
+        public string Footprint;
+
+        [JsonProperty("schematic_symbol")]
+        public string SchematicSymbol;
+
+        [JsonProperty("pin_numbers")]
+        public string PinNumbers;
+
+        [JsonProperty("mounting_type")]
+        public string MountingType;
+
+        [JsonProperty("part_status")]
+        public string PartStatus;
+
+        [JsonProperty("footprint_date")]
+        public string FootprintDate;
+
+        [JsonProperty("symbol_name")]
+        public string SymbolName;
+
+        [JsonProperty("pin_quality")]
+        public string PinQuality;
+
+        [JsonProperty("comments")]
+        public string Comments;
+
+        [JsonProperty("step_filename")]
+        public string StepFilename;
+
+        [JsonProperty("qualification_level")]
+        public string QualificationLevel;
+
+        [JsonProperty("voltage")]
+        public string Voltage;
+
+        [JsonProperty("tolerance")]
+        public string Tolerance;
+
+        [JsonProperty("value")]
+        public string Value;
+    }
+
+    public class PriorityWrapper : IComparable
+    {
+        private string _priority;
+
+        /// <summary>
+        /// Array order defines rank: a lower index sorts first, so "Showstopper" comes before
+        /// "Low".
+        /// </summary>
+        string[] priorities = { "Showstopper", "High", "Normal", "Low" };
+
+        public PriorityWrapper(string p)
+        {
+            // An empty string is kept as is because Substring(0, 1) would throw on it.
+            if (p == "")
+            {
+                _priority = p;
+                return;
+            }
+            // Normalises case so "HIGH" or "high" become "High" and match the priority list; a
+            // null string throws here.
+            _priority = p.Substring(0, 1).ToUpper() + p.Substring(1).ToLower();
+        }
+
+        /// <summary>
+        /// Lets a plain string be passed wherever a PriorityWrapper is expected, with the same
+        /// casing rules.
+        /// </summary>
+        public static implicit operator PriorityWrapper(string p)
+        {
+            return new PriorityWrapper(p);
+        }
+
+        /// <summary>
+        /// Anything not a PriorityWrapper, or holding a name outside the list, compares equal to
+        /// everything, so such items keep no defined place in a sort.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            PriorityWrapper p1 = this;
+            PriorityWrapper p2 = obj as PriorityWrapper;
+            if (p2 == null)
+                return 0;
+
+            if (!this.priorities.Contains(p2._priority))
+                return 0;
+
+            if (!this.priorities.Contains(p1._priority))
+                return 0;
+
+
+            // Compares list positions, e.g. "High" (1) against "Low" (3) gives -1.
+            return Array.IndexOf(priorities, p1._priority).CompareTo(Array.IndexOf(priorities, p2._priority));
+        }
+
+
+        public override string ToString()
+        {
+            return _priority;
+        }
+    }
+}
