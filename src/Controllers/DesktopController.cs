@@ -256,7 +256,7 @@ namespace TELRERIX.Controllers
                 return DesktopErrors.ArtifactFailure;
             }
 
-            return !Form1Controller.RestUpdatePartRequestFootprintStatus(requestId, PartRequestController.GetNextCheckInState(state.FootprintStatus))
+            return Form1Controller.RestUpdatePartRequestFootprintStatus(requestId, PartRequestController.GetNextCheckInState(state.FootprintStatus))
                 ? DesktopErrors.NoError
                 : DesktopErrors.ApiError;
         }
@@ -297,7 +297,7 @@ namespace TELRERIX.Controllers
 
         private static DesktopErrors ReleaseFootprintComponent(int requestId)
         {
-            return !Form1Controller.RestUpdatePartRequestFootprintStatus(requestId, RequestStatusCodes.StatusReleased)
+            return Form1Controller.RestUpdatePartRequestFootprintStatus(requestId, RequestStatusCodes.StatusReleased)
                 ? DesktopErrors.NoError
                 : DesktopErrors.ApiError;
         }

@@ -45,13 +45,13 @@ namespace TELRERIX.Controllers
 
         public static bool RestUpdatePartRequestStatus(int key, int status)
         {
-            return RestEndpoints.UpdatePartRequestSchematicStatus(key, status).Length > 0;
+            return RestEndpoints.UpdatePartRequestSchematicStatus(key, status).Length == 0;
 
         }
 
         public static bool RestUpdatePartRequestFootprintStatus(int key, int status)
         {
-            return RestEndpoints.UpdatePartRequestFootprintStatus(key, status).Length > 0;
+            return RestEndpoints.UpdatePartRequestFootprintStatus(key, status).Length == 0;
         }
 
         public static List<Dictionary<string, string>> RestLoadCompanies()

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using TELRERIX.Data;
 using TELRERIX.Forms;
 using log4net;
+using Request = TELRERIX.Data.Request;
 
 namespace TELRERIX.Controllers;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -73,16 +74,16 @@ internal class MainController
         // Sets the static REST configuration; call this before any RestEndpoints call that reads
         // these values.
         Log.Info($"Initializing {Application.ProductName} v{Application.ProductVersion}.");
-        RestConfig.TelrerixApiHostname = "api.vendor.example";
-        RestConfig.Protocol = "https";
+        RestConfig.TelrerixApiHostname = ConfigurationManager.AppSettings["TelrerixApiHostname"] ?? "api.vendor.example";
+        RestConfig.Protocol = ConfigurationManager.AppSettings["Protocol"] ?? "https";
         RestConfig.TelreRixApiUriPath = "/";
-        RestConfig.CadLibApiHostname = "api.vendor.example";
-        RestConfig.DatasheetDownloadURI = RestConfig.TelrerixApiUrl + "/cadlib/datasheets";
+        RestConfig.CadLibApiHostname = ConfigurationManager.AppSettings["CadLibApiHostname"] ?? "api.vendor.example";
 
         // Base URLs are built from Protocol and hostname, so both must be assigned before these
         // two lines run.
         RestConfig.TelrerixApiUrl = RestConfig.Protocol + "://" + RestConfig.TelrerixApiHostname;
         RestConfig.CadLibApiUrl = RestConfig.Protocol + "://" + RestConfig.CadLibApiHostname;
+        RestConfig.DatasheetDownloadURI = RestConfig.TelrerixApiUrl + "/cadlib/datasheets";
         RestConfig.CadLibApiUriPath = "/cadlib";
         RestConfig.CadLibApiEndpoint_AddPart = "/addPart";
         RestConfig.CadLibApiEndpoint_GetPart = "/part";

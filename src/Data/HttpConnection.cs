@@ -17,6 +17,8 @@ namespace TELRERIX.Data
 
         public static void RemoveCookies()
         {
+            SessionId = "";
+            Token = "";
         }
 
         /// <summary>

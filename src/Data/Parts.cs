@@ -8,13 +8,15 @@ namespace TELRERIX.Data
     class Part
     {
         public string PartNumber { get; set; }
-        public int Type { get; set; }
+        public string Type { get; set; }
         public string Data { get; set; }
         public string Symbol { get; set; }
         public string Footprint { get; set; }
         public string FootprintName { get; set; }
         public string Description { get; set; }
         public string LongDescription { get; set; }
+        public string PhysicalDescription { get; set; }
+        public string LogicalDescription { get; set; }
         public string CaseCode { get; set; }
         public string Manufacturer { get; set; }
         public string Datasheet { get; set; }
@@ -22,6 +24,7 @@ namespace TELRERIX.Data
         public string PinNumbers { get; set; }
         public string MountingType { get; set; }
         public string Status { get; set; }
+        public string PartStatus { get; set; }
         public string FootprintDate { get; set; }
         public string SymbolName { get; set; }
         public string PinQuality { get; set; }
@@ -31,6 +34,7 @@ namespace TELRERIX.Data
         public string Voltage { get; set; }
         public string Tolerance { get; set; }
         public string Value { get; set; }
+        public string id { get; set; }
     }
 
     public class CustomWebRequest : IWebRequestCreate
@@ -69,7 +73,7 @@ namespace TELRERIX.Data
 
     /// <summary>
     /// Field names follow the service's snake_case JSON keys through JsonProperty; part_type
-    /// arrives as a string, unlike Part.Type.
+    /// arrives as a string, as Part.Type holds it.
     /// </summary>
     public class FpxData
     {

@@ -9,6 +9,7 @@ using log4net;
 
 using TELRERIX.Controllers;
 using TELRERIX.Data;
+using Request = TELRERIX.Data.Request;
 
 namespace TELRERIX.Forms
 {

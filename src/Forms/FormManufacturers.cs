@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+
+namespace TELRERIX.Forms;
+
+public class FormManufacturers : Form
+{
+}
