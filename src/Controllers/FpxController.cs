@@ -34,7 +34,7 @@ public static class FpxController
                 continue;
             }
 
-            return LibraryPartController.Save(part);
+            if (!LibraryPartController.Save(part)) return false;
         }
         return true;
     }

@@ -133,18 +133,18 @@ internal class ReleasedRequestsController
             switch (file.ToLower())
             {
                 case "footprint":
-                    FindLocalFootprintFile(request.FootprintName);
+                    if (!FindLocalFootprintFile(request.FootprintName)) return false;
                     break;
                 case "symbol":
-                    FindLocalSymbolFile(request.SymbolName);
+                    if (!FindLocalSymbolFile(request.SymbolName)) return false;
                     break;
                 case "step":
                     // STEP files are looked up under the name "<Manufacturer>_<PartNumber>".
-                    FindLocalStepFile(request.Manufacturer + "_" + request.PartNumber);
+                    if (!FindLocalStepFile(request.Manufacturer + "_" + request.PartNumber)) return false;
                     break;
             }
 
-        return false;
+        return true;
     }
 
     private void ResetFileTypes()

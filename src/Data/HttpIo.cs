@@ -102,7 +102,7 @@ namespace TELRERIX.Data
             {
                 // A non-success HTTP status throws a WebException here and ends up as -3 in the
                 // catch below.
-                var resp = request.GetResponse();
+                using var resp = request.GetResponse();
 
                 var str = resp.GetResponseStream();
                 if (str == null)
@@ -359,7 +359,8 @@ namespace TELRERIX.Data
                 {
                     // Only a 200 status counts; other 2xx codes such as 204 No Content fall
                     // through and return false.
-                    if (((HttpWebResponse)request.GetResponse()).StatusCode == HttpStatusCode.OK)
+                    using var response = (HttpWebResponse)request.GetResponse();
+                    if (response.StatusCode == HttpStatusCode.OK)
                     {
                         return true;
                     }
@@ -597,8 +598,7 @@ namespace TELRERIX.Data
                         requestStream.Write(bytedata, 0, bytedata.Length);
                     }
 
-                    // This stream and its reader are never disposed in this method.
-                    var stream = request.GetResponse().GetResponseStream();
+                    using var stream = request.GetResponse().GetResponseStream();
 
                     var encode = Encoding.GetEncoding("utf-8");
                     var readStream = new StreamReader(stream, encode);
@@ -957,7 +957,7 @@ namespace TELRERIX.Data
                         requestStream.Write(bytedata, 0, bytedata.Length);
                     }
 
-                    var stream = request.GetResponse().GetResponseStream();
+                    using var stream = request.GetResponse().GetResponseStream();
 
                     var encode = Encoding.GetEncoding("utf-8");
                     return new StreamReader(stream, encode).ReadToEnd();

@@ -94,6 +94,7 @@ namespace TELRERIX.Forms
                 }
             }
             AddRows(25);
+            if (_partsList != null) PopulateGrid();
             // The flag is set only after the initial 25 rows exist, so the first fill does not
             // trigger the automatic 4-row extension.
             CanAddMoreRows = true;
@@ -106,6 +107,7 @@ namespace TELRERIX.Forms
                 return;
             }
 
+            if (dataGridView1.RowCount < _partsList.Count + 1) AddRows(_partsList.Count - dataGridView1.RowCount + 1);
             int curPart = 0;
             foreach(Dictionary<string, string> part in _partsList)
             {
@@ -118,9 +120,9 @@ namespace TELRERIX.Forms
                     {
                         Log.Info("Item '" + item.dbName + "'. Part element '" + element.Key + "' is '" + element.Value + "'");
                         string value;
-                        if(part.TryGetValue(item.dbName, out value) &&  currentRow.Cells[item.dbName].OwningColumn.Name == value)
+                        if(part.TryGetValue(item.dbName, out value) &&  dataGridView1.Columns.Contains(item.dbName))
                         {
-                            currentRow.Cells[item.dbName].Value = value;
+                            currentRow.Cells[item.dbName].Value = value == "NO" || value == "YES" ? (object)(value != "NO") : value;
                         }
                     }
                 }
@@ -408,10 +410,11 @@ namespace TELRERIX.Forms
 
             ServicePointManager.Expect100Continue = false;
             Log.InfoFormat("Uploading datasheet " + ofd.FileName);
-            var url = "https://www.parts-library.example/parts/PHP/Datasheets/upload/" + ofd.SafeFileName;
-            // ZipUrl is set before the upload finishes and has no scheme. It is built from the
-            // bare file name, so files with the same name share a URL.
-            ZipUrl = "www.parts-library.example/cadlibrarian/Datasheets/" + ofd.SafeFileName;
+            var site = System.Configuration.ConfigurationManager.AppSettings["PartsLibrarySiteUrl"] ?? "https://www.parts-library.example";
+            var url = site + "/parts/PHP/Datasheets/upload/" + ofd.SafeFileName;
+            // ZipUrl is set before the upload finishes. It is built from the bare file name, so
+            // files with the same name share a URL.
+            ZipUrl = site + "/cadlibrarian/Datasheets/" + ofd.SafeFileName;
             ThreadStart operation = () =>
             {
                 HttpIo.HttpPostFile(url, ofd.FileName);

@@ -113,7 +113,7 @@ namespace TELRERIX.Forms
 
         private void ButtonUpload_Click(object sender, EventArgs e)
         {
-            if (!MainController.UserProfile.IsAdminUser || !MainController.UserProfile.IsCysavexUser)
+            if (!MainController.UserProfile.IsAdminUser && !MainController.UserProfile.IsCysavexUser)
             {
                 return;
             }
@@ -1194,9 +1194,8 @@ namespace TELRERIX.Forms
 
         private void VisitLink(string uri)
         {
-            // The "url" value from the file details is appended directly to this fixed base
-            // address.
-            var url = "https://api.parts-library.example" + uri;
+            // The "url" value from the file details is appended directly to this base address.
+            var url = (System.Configuration.ConfigurationManager.AppSettings["PartsLibraryApiUrl"] ?? "https://api.parts-library.example") + uri;
 
             Log.Info($"Downloading '{url}'");
 
