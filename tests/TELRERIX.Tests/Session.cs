@@ -51,6 +51,7 @@ internal static class Session
         var request = new Dictionary<string, string>
         {
             { "ptPN", partNumber }, { "ptM", manufacturer }, { "Priority", "High" }, { "Company", "Acme Robotics" },
+            { "ptCC", "TO-220" }, { "ptLD", "Test part" }, { "ptD", "http://localhost/cadlib/datasheets/lm317t.pdf" },
             { "ContactName", "Test" }, { "ContactEmail", "test@acme.example" }, { "ReqDate", "2026-12-01 09:00:00" },
             { "LogicRequired", "YES" }, { "FootprintRequired", "YES" },
             { "Status", RequestStatusCodes.StatusRequested.ToString() },
