@@ -31,8 +31,7 @@ internal class FormLogin : Form
         MaximizeBox = false;
         MinimizeBox = false;
         ShowIcon = false;
-        AutoSize = true;
-        AutoSizeMode = AutoSizeMode.GrowAndShrink;
+        ClientSize = new System.Drawing.Size(300, 200);
 
         var buttonCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, AutoSize = true };
         var buttonForgot = new Button { Text = "Forgot password...", AutoSize = true };
@@ -45,7 +44,7 @@ internal class FormLogin : Form
 
         var layout = new FlowLayoutPanel
         {
-            FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(10), WrapContents = false
+            FlowDirection = FlowDirection.TopDown, Dock = DockStyle.Fill, Padding = new Padding(10), WrapContents = false
         };
         layout.Controls.Add(new Label { Text = "User name:", AutoSize = true });
         layout.Controls.Add(TextBoxUsername);
