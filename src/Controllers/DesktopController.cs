@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -308,19 +309,27 @@ namespace TELRERIX.Controllers
             if (Uri.TryCreate(uriName, UriKind.Absolute, out var parsedUri) &&
                 (parsedUri.Scheme == Uri.UriSchemeHttp || parsedUri.Scheme == Uri.UriSchemeHttps))
             {
-                var extensions = new[]
-                    {"jpg", "zip", "pdf"};
-                if (Path.HasExtension(uriName) && extensions.Contains(Path.GetExtension(uriName).ToLower().TrimStart('.')))
+                try
                 {
-                    var localFilename = Path.Combine(Form1Controller.DownloadsDir, Path.GetFileName(uriName));
-                    Log.Info($"Downloading file {localFilename}");
-                    HttpIo.DownloadFileArtifact(uriName, localFilename);
-                    Process.Start(localFilename);
+                    var extensions = new[]
+                        {"jpg", "zip", "pdf"};
+                    if (Path.HasExtension(uriName) && extensions.Contains(Path.GetExtension(uriName).ToLower().TrimStart('.')))
+                    {
+                        var localFilename = Path.Combine(Form1Controller.DownloadsDir, Path.GetFileName(uriName));
+                        Log.Info($"Downloading file {localFilename}");
+                        HttpIo.DownloadFileArtifact(uriName, localFilename);
+                        Process.Start(localFilename);
+                    }
+                    else
+                    {
+                        Log.Debug("Opening web browser to display item");
+                        Process.Start(uriName);
+                    }
                 }
-                else
+                catch (Win32Exception ex)
                 {
-                    Log.Debug("Opening web browser to display item");
-                    Process.Start(uriName);
+                    // No program on this machine opens the file or URL; the work goes on without it.
+                    Log.Warn($"Unable to open {uriName}: {ex.Message}");
                 }
             }
             else

@@ -73,7 +73,9 @@ public class FormDesktop : Form
         ComboBoxPriority.Items.AddRange(new RequestPriority().OrderPriority.Keys.Cast<object>().ToArray());
         ComboBoxPriority.SelectedIndex = 0;
 
-        var chooseCompany = MainController.UserProfile.IsAdminUser || MainController.UserProfile.IsCysavexUser;
+        // The service company's staff, librarians among them, work every company's requests.
+        var chooseCompany = MainController.UserProfile.IsAdminUser || MainController.UserProfile.IsCysavexUser ||
+                            MainController.UserProfile.IsLibrarian || MainController.UserProfile.IsCadpartsUser;
         if (chooseCompany)
         {
             ComboBoxCompany.Items.Add("All");
@@ -372,9 +374,9 @@ public class FormDesktop : Form
 
     private void LogOut()
     {
-        MainController.ClearUserProfile();
-        HttpConnection.RemoveCookies();
         LoggedOut = true;
         Close();
+        MainController.ClearUserProfile();
+        HttpConnection.RemoveCookies();
     }
 }
