@@ -106,9 +106,6 @@ namespace TELRERIX.Forms
                     return;
                 }
             }
-
-            // Clean up the cached order model dictionary object.
-            _order = null;
         }
 
         private void ButtonUpload_Click(object sender, EventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using TELRERIX.Controllers;
@@ -273,5 +274,20 @@ public class RequestTests
         Find<TextBox>(edit, "txtPartNumber").Text = partNumber;
         update.PerformClick();
         Assert.Equal("High", PartRequestController.GetRequest(id)["priority"]);
+
+        // A refused close (a required value is empty) must leave the form able to close later.
+        var email = Find<TextBox>(edit, "TxtContactEmail");
+        var savedEmail = email.Text;
+        email.Text = "";
+        edit.Close();
+        Assert.False(edit.IsDisposed);
+        email.Text = savedEmail;
+        Exception closeError = null;
+        ThreadExceptionEventHandler onError = (_, e) => closeError = e.Exception;
+        Application.ThreadException += onError;
+        edit.Close();
+        Application.ThreadException -= onError;
+        Assert.Null(closeError);
+        Assert.True(edit.IsDisposed);
     }
 }
