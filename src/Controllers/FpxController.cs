@@ -288,7 +288,7 @@ public static class FpxController
 
     /// <summary>
     /// Matches fields to headers by position without regard to case. A data line with fewer fields
-    /// than headers throws IndexOutOfRange.
+    /// than headers throws ArgumentOutOfRangeException.
     /// </summary>
     private static Part ParseFpxFile(IReadOnlyList<string> headers, IReadOnlyList<string> data)
     {
@@ -299,9 +299,11 @@ public static class FpxController
             switch (headers[i].ToUpper())
             {
                 case "TYPE":
+                case "PACKAGE TYPE":
                     retval.Type = data[i];
                     break;
                 case "DATA":
+                case "FOOTPRINT DATA":
                     retval.Data = data[i];
                     break;
                 case "FOOTPRINT":
@@ -349,6 +351,7 @@ public static class FpxController
                     retval.FootprintDate = data[i];
                     break;
                 case "PIN QUALITY":
+                case "PIN QUANTITY":
                     retval.PinQuality = data[i];
                     break;
                 case "COMMENTS":

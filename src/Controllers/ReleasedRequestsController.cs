@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TELRERIX.Data;
 using TELRERIX.Data.Api;
 using log4net;
@@ -42,8 +43,8 @@ internal class ReleasedRequestsController
     }
 
     /// <summary>
-    /// An empty name returns false. Wildcard matches are only logged; the result depends on an
-    /// exact "&lt;name&gt;.pcblib" file existing.
+    /// An empty name returns false. Wildcard matches are logged; the result depends on one of them
+    /// being named "&lt;name&gt;.pcblib" in any case.
     /// </summary>
     public bool FindLocalFootprintFile(string filename)
     {
@@ -51,8 +52,7 @@ internal class ReleasedRequestsController
         var dir = new DirectoryInfo(_footprintPath);
         var lf = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
         foreach (var file in lf) Log.Debug($"Matching file: {file.FullName}");
-        var results = false;
-        if (File.Exists(_footprintPath + filename + ".pcblib")) results = true;
+        var results = lf.Any(file => string.Equals(file.Name, filename + ".pcblib", StringComparison.OrdinalIgnoreCase));
 
         return results;
     }
@@ -68,7 +68,7 @@ internal class ReleasedRequestsController
             var dir = new DirectoryInfo(_symbolPath);
             var lf = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
             foreach (var file in lf) Log.Debug($"Matching file: {file.FullName}");
-            return File.Exists(_symbolPath + filename + ".schlib");
+            return lf.Any(file => string.Equals(file.Name, filename + ".schlib", StringComparison.OrdinalIgnoreCase));
         }
         catch (Exception ex)
         {

@@ -362,7 +362,7 @@ public class FormDesktop : Form
         {
             added = FpxController.AddPartsFromFpxFile(dialog.FileName);
         }
-        catch (FileLoadException ex)
+        catch (Exception ex) when (ex is FileLoadException or ArgumentOutOfRangeException)
         {
             Log.Warn(ex.Message);
             added = false;

@@ -70,6 +70,15 @@ public class LibraryTests
         // A line without Data is skipped.
         Assert.Null(MainController.GetPart("LIBT-FPX-3"));
 
+        // The column names the program itself writes.
+        var written = WriteFile("FPX V2021 Component Libfile\n" +
+                                "Package Type\tFootprint Data\tFootprint Name\tPhysical Description\tPart Number\tPin Quantity\n" +
+                                "SMD\tRES0402\tRESC1005X40N\tChip resistor 0402\tLIBT-FPX-5\t2\n" +
+                                "SMD\tCAP0402\tCAPC1005X55N\tChip capacitor 0402\tLIBT-FPX-6\t2\n", "fpx");
+        Assert.True(FpxController.AddPartsFromFpxFile(written));
+        Assert.Equal("RESC1005X40N", MainController.GetPart("LIBT-FPX-5").FootprintName);
+        Assert.Equal("CAPC1005X55N", MainController.GetPart("LIBT-FPX-6").FootprintName);
+
         var headerless = WriteFile("Type\tData\tFootprint Name\tPhysical Description\tPart Number\n" +
                                    "SMD\tRES0603\tRESC1608X55N\tChip resistor\tLIBT-FPX-4\n", "fpx");
         Assert.Throws<FileLoadException>(() => FpxController.AddPartsFromFpxFile(headerless));
@@ -111,7 +120,7 @@ public class LibraryTests
         Assert.Equal("symbol, step", Row(id).Cells["MissingFromZip"].Value);
         Assert.Equal(false, Row(id).Cells["FoundLocally"].Value);
 
-        File.WriteAllText(Path.Combine(symbols, "LIBT_SYM.schlib"), "symbol");
+        File.WriteAllText(Path.Combine(symbols, "LIBT_SYM.SchLib"), "symbol");
         form.ButtonCheck.PerformClick();
         Assert.Equal(false, Row(id).Cells["FoundLocally"].Value);
 
