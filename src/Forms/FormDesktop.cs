@@ -282,8 +282,10 @@ public class FormDesktop : Form
     {
         var row = SelectedRow;
         _menuSkeletonFpx.Enabled = row != null && MainController.IsSkeletonFpxRequired(row);
-        var state = row != null ? new LibrarianState(RowId(row)) : null;
-        var isAdmin = MainController.UserProfile.IsAdminUser;
+        var profile = MainController.UserProfile;
+        var isAdmin = profile.IsAdminUser;
+        // The librarian work belongs to the roles that may upload the release files.
+        var state = row != null && (isAdmin || profile.IsCadpartsUser || profile.IsLibrarian) ? new LibrarianState(RowId(row)) : null;
         SetLibrarianButton(ButtonSymbol, "Symbol", state, state != null && DesktopController.IsSchematicCheckedOut(state),
             state != null && isAdmin && state.SchematicRequired && state.SchematicStatus == RequestStatusCodes.StatusQcOk,
             state != null && DesktopController.LibrarianCanCheckOutSchematic(state));

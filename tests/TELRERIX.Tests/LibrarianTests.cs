@@ -74,8 +74,16 @@ public class LibrarianTests
     [Fact]
     public void SymbolCheckOutButtonChecksOutToTheLibrarian()
     {
-        Assert.True(Session.LogIn("librarian", "librarian123"));
+        Assert.True(Session.LogIn("customer", "customer123"));
         var id = Session.AddRequest("LM317T");
+        using (var customerDesktop = OpenDesktop())
+        {
+            Select(customerDesktop, id);
+            Assert.False(customerDesktop.ButtonSymbol.Enabled);
+            Assert.False(customerDesktop.ButtonFootprint.Enabled);
+        }
+
+        Assert.True(Session.LogIn("librarian", "librarian123"));
         using var desktop = OpenDesktop();
         Assert.NotEmpty(new LibrarianState(id).Datasheet); // else a MessageBox would follow
 
