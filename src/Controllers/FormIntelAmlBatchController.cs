@@ -73,12 +73,13 @@ internal class FormIntelAmlBatchController
     /// </summary>
     public void CreateFirstRow()
     {
-        // This is the grid's own RowTemplate, not a copy, so the colour and height set here also
-        // apply to rows the grid creates later.
+        // The colour and height are set on the grid's own RowTemplate, so they also apply to rows
+        // the grid creates later; the cells go on a copy, so those rows stay empty.
         DataGridViewRow row = GridView.RowTemplate;
         row.DefaultCellStyle.BackColor = Color.LightCyan;
         row.Height = 20;
         row.MinimumHeight = 15;
+        row = (DataGridViewRow)row.Clone();
         row.Cells.Add(CreateGridTextbox("Item #"));
         row.Cells.Add(CreateGridTextbox("My Project"));
         row.Cells.Add(CreateGridTextbox("CDB-949384"));

@@ -58,7 +58,7 @@ public class FormRequestViewEditController
             return false;
         }
 
-        FormUploadReleasedItems form = new (id, state);
+        using FormUploadReleasedItems form = new (id, state);
         var dialogResult = form.ShowDialog();
         // Any result other than OK ends here; only the Error result state is logged.
         if (dialogResult != DialogResult.OK)

@@ -221,6 +221,8 @@ public static class FpxController
 
             Log.Info("Writing FPX file to storage.");
             file.Write(ConvertPartToFpxFileString(part));
+            // Closed before it is opened, so the program that opens it reads the whole file.
+            file.Close();
 
             try
             {

@@ -60,7 +60,7 @@ internal class LaunchController
     {
         try
         {
-            Ping pingSender = new();
+            using Ping pingSender = new();
 
             Log.Debug($"Pinging API at {RestConfig.TelrerixApiHostname}");
             // Waits at most 1000 ms. A reply that is not Success, such as a timeout, falls through

@@ -24,7 +24,7 @@ internal class MainController
     /// Shared logger for every MainController instance; all members that log here are static.
     /// </summary>
     private static readonly ILog Log = LogManager.GetLogger(typeof(MainController));
-    private static int _apiVersion;
+    private static int _apiVersion = 2;
 
     [Obsolete("Automatic client updates has been disabled.")]
     private static bool _hasDeclinedUpdate;
@@ -51,7 +51,7 @@ internal class MainController
     /// </summary>
     public static int ApiVersion
     {
-        get => _apiVersion = 2;
+        get => _apiVersion;
         set
         {
             // The setter logs each change so the active API version shows up in the log.
@@ -150,8 +150,8 @@ internal class MainController
     {
         if (string.IsNullOrEmpty(sku)) return null;
         var response = RestEndpoints.GetLibraryPart(sku);
-        // This is a substring test, so "404" appearing anywhere in the body counts as not found.
-        return !response.Contains("404") ? JsonConvert.DeserializeObject<FpxData>(response) : null;
+        // HttpGetJsonEndpoint answers a 404 with a body that starts with its "404" status.
+        return !response.StartsWith("{\"status\": \"404\"") ? JsonConvert.DeserializeObject<FpxData>(response) : null;
     }
 
     /// <summary>

@@ -28,7 +28,8 @@ internal static class NetworkController
             Log.Debug("Converting Ping JSON response");
             var pingResult = JsonConvert.DeserializeObject<NetworkPing>(response);
             // The API counts as up only when Result is exactly "ok" and Message is exactly "pong".
-            if (pingResult.Result == string.Empty || pingResult.Result != "ok")
+            // An empty response, as from an unreachable service, deserialises to null.
+            if (pingResult == null || pingResult.Result == string.Empty || pingResult.Result != "ok")
                 return (false, "The Rest API service is not responding.");
             if (pingResult.Message != "pong")
                 return (false, $"Unexpected message received. [{pingResult.Result}] -> '{pingResult.Message}'.");

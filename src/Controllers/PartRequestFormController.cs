@@ -26,7 +26,7 @@ internal class PartRequestFormController
     public static bool ProcessPartRequestFormResults(Dictionary<string, string> payload = null)
     {
         // UserProfile and its Company must be set before this is called.
-        var form = new FormPartRequest(MainController.UserProfile.Company.Name, payload)
+        using var form = new FormPartRequest(MainController.UserProfile.Company.Name, payload)
         {
             StartPosition = WindowsDefaultLocation
         };

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using TELRERIX.Data;
 using TELRERIX.Forms;
 using TELRERIX.Utilities;
@@ -58,13 +59,13 @@ internal static class UserAccountController
     /// </summary>
     public static bool ChangePasswordDialog(int userId, string userProfileName)
     {
-        var formUserPasswordChange = new FormUserPasswordChange {StartPosition = CenterParent};
+        using var formUserPasswordChange = new FormUserPasswordChange {StartPosition = CenterParent};
         FormUserPasswordChange.AccountName = userProfileName;
         FormUserPasswordChange.UserID = userId;
-        formUserPasswordChange.ShowDialog();
+        var result = formUserPasswordChange.ShowDialog();
 
         formUserPasswordChange.Close();
-        return false;
+        return result == DialogResult.OK;
     }
     
     public static void DeleteUserById(int userId)

@@ -41,6 +41,7 @@ namespace TELRERIX.Forms
             else
             {
                 MessageBox.Show(@"Password has been updated.", @"Change Password", MessageBoxButtons.OK);
+                DialogResult = DialogResult.OK;
             }
 
             Close();

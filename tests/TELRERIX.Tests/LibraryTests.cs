@@ -38,14 +38,14 @@ public class LibraryTests
     {
         Session.LogInAsAdmin();
         // Read back as FormUploadLibraryParts reads each queued file.
-        var path = WriteFile("Part Number,Manufacturer,Case Code\nLIBT-CSV-1,Vishay,0603\nLIBT-CSV-2,Yageo,0805\n", "csv");
+        var path = WriteFile("Part Number,Manufacturer,Case Code\nLIBT-CSV-1,Vishay,0603\nLIBT-CSV-404,Yageo,0805\n", "csv");
         using (var reader = new StreamReader(path))
             Assert.True(LibraryPartController.UploadCsvFile(reader.ReadToEnd()));
 
         var first = MainController.GetPart("LIBT-CSV-1");
         Assert.Equal("Vishay", first.Manufacturer);
         Assert.Equal("0603", first.CaseCode);
-        Assert.Equal("Yageo", MainController.GetPart("LIBT-CSV-2").Manufacturer);
+        Assert.Equal("Yageo", MainController.GetPart("LIBT-CSV-404").Manufacturer);
 
         Assert.False(LibraryPartController.UploadCsvFile("Manufacturer,Case Code\nVishay,1206\n"));
         Assert.Null(MainController.GetPart("LIBT-CSV-3"));

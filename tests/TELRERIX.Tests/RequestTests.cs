@@ -181,6 +181,20 @@ public class RequestTests
     }
 
     [Fact]
+    public void BatchGridSampleRowLeavesLaterRowsBlank()
+    {
+        using var grid = new DataGridView();
+        var batch = new FormIntelAmlBatchController(grid);
+        batch.InitGrid();
+        batch.CreateFirstRow();
+        batch.CreateFirstRow();
+        grid.Rows.Add();
+
+        Assert.Equal(new object[] { "Item #", "Item #", null }, grid.Rows.Cast<DataGridViewRow>().Take(3).Select(r => r.Cells[0].Value));
+        Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal(7, r.Cells.Count));
+    }
+
+    [Fact]
     public void BulkRowMissingARequiredFieldIsRefused()
     {
         using var desktop = ShowDesktop();

@@ -44,5 +44,17 @@ public class StartTests
         {
             RestConfig.TelrerixApiHostname = host;
         }
+
+        // A refused connection gives an empty ping response.
+        var url = RestConfig.TelrerixApiUrl;
+        RestConfig.TelrerixApiUrl = "http://localhost:1";
+        try
+        {
+            Assert.Equal((false, "The Rest API service is not responding."), NetworkController.PingApi());
+        }
+        finally
+        {
+            RestConfig.TelrerixApiUrl = url;
+        }
     }
 }
