@@ -83,7 +83,7 @@ namespace TELRERIX.Data
                     int bytesRead = 0;
                     // Opening the request stream fixes the headers, so the MD5Hash header above
                     // has to be set before this call.
-                    Stream reqStream = request.GetRequestStream();
+                    using Stream reqStream = request.GetRequestStream();
                     // Copies the file in 1024-byte chunks; for example, a 2500-byte file is sent
                     // as 1024, 1024 and 452 bytes.
                     while ((bytesRead = file.Read(buffer, 0, buffer.Length)) != 0)

@@ -72,14 +72,14 @@ namespace TELRERIX.Data
                 {"companyName", companyName},
                 {"showInList", active.ToString()}
             };
-            // Any exception from the post is swallowed and reported as null, so callers cannot
-            // tell a network failure from a rejected company.
+            // Any exception from the post is logged and reported as null.
             try
             {
                 return HttpIo.httpPost(GetUrl("v3/company"), JsonConvert.SerializeObject(payload));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.Error(ex.Message);
                 return null;
             }
         }
@@ -337,9 +337,9 @@ namespace TELRERIX.Data
         /// <param name="username">Username to be queried.</param>
         public static string IsUsernameAvailable(string username)
         {
-            // The username goes into the path unencoded; characters such as a slash or question
-            // mark alter the request path.
-            var url = GetUrl("v3/user/" + username + "/available");
+            // The username is escaped, so characters such as a slash or question mark stay in its
+            // path segment.
+            var url = GetUrl("v3/user/" + Uri.EscapeDataString(username) + "/available");
             var resp = HttpIo.HttpGetJsonEndpoint(url);
             Log.Info("Result is " + resp);
             return resp;

@@ -30,7 +30,7 @@ namespace TELRERIX.Diagnostics
         /// </summary>
         public static bool Ping(string ip)
         {
-            Ping pingSender = new Ping();
+            using Ping pingSender = new Ping();
             PingOptions options = new PingOptions();
 
             // Use the default Ttl value which is 128,

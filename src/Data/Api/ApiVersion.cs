@@ -8,20 +8,16 @@ namespace TELRERIX.Data.Api
     /// </summary>
     internal class ApiVersion
     {
-        /// <summary>
-        /// These properties are static, so Json.NET by default ignores them when deserializing and
-        /// the values are shared across the whole process.
-        /// </summary>
         [JsonProperty("major")]
-        public static int Major { get; set; }
+        public int Major { get; set; }
 
         [JsonProperty("minor")]
-        public static int Minor { get; set; }
+        public int Minor { get; set; }
 
         [JsonProperty("patch")]
-        public static int Patch { get; set; }
+        public int Patch { get; set; }
 
         [JsonProperty("raw")]
-        public static string Raw { get; set; }
+        public string Raw { get; set; }
     }
 }
