@@ -252,9 +252,8 @@ namespace TELRERIX.Forms
                             blank = true;
                         }
 
-                        // A value is recorded only when a non-empty text cell has appeared at or
-                        // before this column, and while no required cell so far has been empty.
-                        if(blank && valid)
+                        // A value is recorded while no required cell so far has been empty.
+                        if(valid)
                         {
                             part.Add(name, c.Value?.ToString() ?? "");
                         }
@@ -348,10 +347,7 @@ namespace TELRERIX.Forms
                 if(dataGridView1.RowCount < rowIndex + lines.Length + 1) AddRows(rowIndex + lines.Length - dataGridView1.RowCount + 1);
                 foreach(var d in lines)
                 {
-                    using (var row = dataGridView1.Rows[rowIndex++])
-                    {
-                        row.Cells[colIndex].Value = d;
-                    }
+                    dataGridView1.Rows[rowIndex++].Cells[colIndex].Value = d;
                 }
             }
             else if (Clipboard.ContainsImage())
@@ -380,6 +376,7 @@ namespace TELRERIX.Forms
             ServicePointManager.Expect100Continue = false;
             Log.InfoFormat("Uploading Image " + file);
             HttpIo.HttpPostFile("https://www.parts-library.example/parts/PHP/images/upload/" + file, img);
+            File.Delete(img);
             Log.InfoFormat("URL: https://www.parts-library.example/cadlibrarian/images/" + file);
             return "https://www.parts-library.example/cadlibrarian/images/" + file;
         }

@@ -701,10 +701,11 @@ namespace TELRERIX.Forms
             try
             {
                 string[] manifestResourceNames = assembly.GetManifestResourceNames();
-                // The lookup matches the embedded resource named after
-                // Settings.DefaultFormTemplateName. When none matches, null is returned and
-                // ReadXml throws.
-                string manifestName = "TELRERIX.Resources.CustomForms." + Settings.DefaultFormTemplateName;
+                // The lookup matches the embedded resource named after the company's template, or
+                // after Settings.DefaultFormTemplateName where the company has none. When none
+                // matches, null is returned and ReadXml throws.
+                string manifestName = "TELRERIX.Resources.CustomForms." + fileName;
+                if (Array.IndexOf(manifestResourceNames, manifestName) < 0) manifestName = "TELRERIX.Resources.CustomForms." + Settings.DefaultFormTemplateName;
 
                 foreach (var resource in manifestResourceNames)
                 {
@@ -712,7 +713,7 @@ namespace TELRERIX.Forms
                     {
                         try
                         {
-                            Log.InfoFormat("Loading " + Settings.DefaultFormTemplateName + " from Custom Forms resource");
+                            Log.InfoFormat("Loading " + manifestName + " from Custom Forms resource");
                             // A null stream falls back to Stream.Null, whose empty content makes
                             // Load throw an XmlException. That exception escapes the inner catch,
                             // reaches the outer one and yields null.

@@ -110,7 +110,7 @@ namespace TELRERIX.Forms
 
         private void ButtonUpload_Click(object sender, EventArgs e)
         {
-            if (!MainController.UserProfile.IsAdminUser && !MainController.UserProfile.IsCysavexUser)
+            if (!MainController.UserProfile.IsAdminUser && !MainController.UserProfile.IsCysavexUser && !MainController.UserProfile.IsLibrarian)
             {
                 return;
             }
@@ -616,7 +616,7 @@ namespace TELRERIX.Forms
 
             var thePicker = (DateTimePicker)sender;
 
-            var schematicDate = _order["symbolDeliveryDate"] == string.Empty ? DateTime.Now : DateTime.Parse(_order["symbolDeliveryDate"]);
+            var schematicDate = _order["symbolDeliveryDate"] == string.Empty ? DateTime.Parse(_order["requestDate"]) : DateTime.Parse(_order["symbolDeliveryDate"]);
 
             if (dtSchDeliveryDate.Value == schematicDate)
             {
@@ -1042,7 +1042,8 @@ namespace TELRERIX.Forms
         {
             try
             {
-                CmbStandard.SelectedItem = _order["standard"];
+                // Items[-1] throws for a value that is not in the list, so the fallback below runs.
+                CmbStandard.SelectedItem = CmbStandard.Items[CmbStandard.Items.IndexOf(_order["standard"])];
             }
             catch (Exception ex)
             {
@@ -1196,7 +1197,7 @@ namespace TELRERIX.Forms
 
             Log.Info($"Downloading '{url}'");
 
-            LinkZipFile.LinkVisited = true;
+            (uri == _fpxFile["url"] ? LinkFpxFile : LinkZipFile).LinkVisited = true;
 
             // With the .NET Framework default of shell execution, this opens the URL in the user's
             // default handler. Failures propagate to the link handlers, which log them and show a

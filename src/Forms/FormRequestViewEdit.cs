@@ -465,7 +465,8 @@ namespace TELRERIX.Forms
                 }
 
                 if (c.Title != "Customer Request No.") continue;
-                c.Focus();
+                // ActiveControl takes effect even before the form is shown, unlike Focus().
+                ActiveControl = c;
             }
         }
     }

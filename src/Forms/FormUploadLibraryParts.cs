@@ -120,6 +120,7 @@ namespace TELRERIX.Forms
                 MessageBox.Show("No files selected.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
+            var failed = false;
             foreach(string file  in files)
             {
                 try
@@ -127,20 +128,21 @@ namespace TELRERIX.Forms
                     using(System.IO.StreamReader reader = new System.IO.StreamReader(file))
                     {
                         string data = reader.ReadToEnd();
-                        listBoxFiles.Items.Add(file);
                         listBoxFiles.Refresh();
                         if(!LibraryPartController.UploadCsvFile(data))
                         {
+                            failed = true;
                             MessageBox.Show("File import failed.\n" + file + ".", "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                     }
                 }
                 catch (System.Exception ex)
                 {
+                    failed = true;
                     MessageBox.Show("Error reading file " + file + ": " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }  
             }
-            MessageBox.Show("CSV files uploaded successfully.", "Success", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (!failed) MessageBox.Show("CSV files uploaded successfully.", "Success", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace TELRERIX.Forms
         private void ButtonUploadFpxClick(object sender, EventArgs e)
         {
             Log.Debug("Processing upload FPX button click event");
-            OpenFileDialog openfile = new OpenFileDialog
+            using OpenFileDialog openfile = new OpenFileDialog
             {
                 Filter = "FPX File (*.fpx)|*.fpx",
                 InitialDirectory = Form1Controller.FpxDir
@@ -81,12 +81,13 @@ namespace TELRERIX.Forms
                 if (!UploadFpx(int.Parse(RequestId), openfile.FileName))
                 {
                     Log.Error($"Error encountered while uploading fpx file: '{openfile.FileName}'");
-                    
+                    Result = ResultState.Error;
+                    return;
                 }
 
                 FpxDone = true;
                 Result = ResultState.Ok;
-                buttonDone.Enabled = true;
+                buttonDone.Enabled = ZipDone;
             }
 
         }
@@ -95,7 +96,7 @@ namespace TELRERIX.Forms
         {
             //select the .zip file and upload it
 
-            OpenFileDialog openfile = new OpenFileDialog();
+            using OpenFileDialog openfile = new OpenFileDialog();
             openfile.Filter = "Zip File (*.zip)|*.zip";
 
             var result = openfile.ShowDialog(this);
@@ -172,8 +173,7 @@ namespace TELRERIX.Forms
                     if (Directory.Exists(FileList[0]))
                     {
                         var returnZip = zipFiles(FileList);
-                        UploadZip(returnZip);
-                        Result = ResultState.Ok;
+                        Result = UploadZip(returnZip) == 0 ? ResultState.Ok : ResultState.Error;
                         return;
                     }
 
@@ -297,7 +297,7 @@ namespace TELRERIX.Forms
             FpxDone = true;
             pictureBoxfpx.Image = Properties.Resources.base_checkmark_32;
 
-            if (ZipDone || FpxDone)
+            if (ZipDone && FpxDone)
             {
                 buttonDone.Enabled = true;
             }
@@ -323,6 +323,7 @@ namespace TELRERIX.Forms
             }
 
             // For an archive built from a drop, this shows the generated GUID name.
+            LibrarianState.SchematicReleaseFile = Path.GetFileName(filename);
             labelfnameZIP.Text = Path.GetFileName(filename);
             MessageBox.Show(this, "Zip file upload complete");
 
@@ -376,9 +377,9 @@ namespace TELRERIX.Forms
             }
             catch (Exception ex)
             {
-                // Errors are logged and swallowed, so the caller still gets an archive holding
-                // whatever entries were written before the failure.
+                // Errors are logged and thrown on, so no partial archive is uploaded.
                 Log.ErrorFormat("Error encountered while build .zip archive. Message is: " + ex.Message);
+                throw;
             }
         }
 

@@ -208,7 +208,8 @@ namespace TELRERIX.Forms
                         Value = Value.Replace("\r\n", "\n").Replace("\r", "\n").Replace("\n", Environment.NewLine);
                         // A zero height in the layout size leaves the height unlimited, so the
                         // text wraps only at the text box width.
-                        SizeF size = CreateGraphics().MeasureString(Value, textBoxValue.Font, new SizeF(textBoxValue.Width, 0));
+                        using var graphics = CreateGraphics();
+                        SizeF size = graphics.MeasureString(Value, textBoxValue.Font, new SizeF(textBoxValue.Width, 0));
 
                         int height = (int)Math.Ceiling(size.Height);
                         // Rounds up to the next 22-pixel line and adds 2 pixels per line. A

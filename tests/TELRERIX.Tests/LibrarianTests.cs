@@ -215,6 +215,21 @@ public class LibrarianTests
         Assert.False(FormRequestViewEditController.GetReleasedZipFile(id, Path.Combine(TempDir, "none.zip")));
         Assert.Equal("", FormRequestViewEditController.Part_GetReleasedZipFile(id, TempDir));
         Assert.NotEqual(0, RestEndpoints.UploadPartRequestReleaseZipFile(zip, "999999"));
+
+        // A folder dropped on the upload dialog is zipped and uploaded; a refused upload is an error.
+        var folder = Directory.CreateDirectory(Path.Combine(TempDir, Unique("DROP"))).FullName;
+        File.WriteAllText(Path.Combine(folder, "part.SchLib"), "symbol");
+        using var dialog = new DropTarget("999999");
+        dialog.Drop(folder);
+        Assert.Equal(FormUploadReleasedItems.ResultState.Error, dialog.Result);
+    }
+
+    private class DropTarget : FormUploadReleasedItems
+    {
+        public DropTarget(string id) : base(id, new LibrarianState(int.Parse(id))) { }
+
+        public void Drop(params string[] paths) => OnDragDrop(new DragEventArgs(
+            new DataObject(DataFormats.FileDrop, paths), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
     }
 
     [Fact]

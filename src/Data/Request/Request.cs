@@ -234,7 +234,7 @@ namespace TELRERIX.Data.Request
         }
 
         public string FootprintReleaseFile { get; set; }
-        public string SchematicReleaseFile { get; }
+        public string SchematicReleaseFile { get; set; }
         public string Datasheet { get; }
 
         public static int GetFootprintStatus(DataGridViewRow row)
