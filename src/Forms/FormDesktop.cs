@@ -14,7 +14,7 @@ using log4net;
 namespace TELRERIX.Forms;
 
 /// <summary>
-///     The main window: the part requests in a grid with their filters, and the menus of every job.
+///     The main window: the part requests in a grid with their filters, and the menus.
 /// </summary>
 public class FormDesktop : Form
 {

@@ -13,8 +13,8 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Jobs 2, 3, 20, 21, 22, 23 and 24: forgot password, requesting an account, changing one's
-///     password, logging out, and the admin lists of users, companies and manufacturers.
+///     Forgot password, requesting an account, changing one's password, logging out, and the admin
+///     lists of users, companies and manufacturers.
 /// </summary>
 public class AccountTests
 {

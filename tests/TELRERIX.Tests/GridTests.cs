@@ -10,8 +10,8 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Jobs 4, 5 and 10: the main window's grid of part requests, its filters, the timekeeping view
-///     and a status update.
+///     The main window's grid of part requests, its filters, the timekeeping view and a status
+///     update.
 /// </summary>
 public class GridTests
 {

@@ -18,8 +18,8 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Jobs 11 to 16: a librarian's symbol and footprint check out from the main window, the
-///     skeleton FPX, the release uploads and downloads, and the combined download of releases.
+///     A librarian's symbol and footprint check out from the main window, the skeleton FPX, the
+///     release uploads and downloads, and the combined download of releases.
 /// </summary>
 public class LibrarianTests
 {

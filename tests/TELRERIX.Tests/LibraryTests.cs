@@ -14,8 +14,8 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Jobs 17, 18 and 19: importing library parts from CSV and FPX files, and checking released
-///     parts against the local library folders.
+///     Importing library parts from CSV and FPX files, and checking released parts against the
+///     local library folders.
 /// </summary>
 public class LibraryTests
 {

@@ -14,8 +14,8 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Jobs 6, 7, 8 and 9: a new part request through its form, a bulk request, a v2 update from the
-///     view form and a v4 edit, with the form template, the library lookup and the bulk rules under them.
+///     A new part request through its form, a bulk request, a v2 update from the view form and a v4
+///     edit, with the form template, the library lookup and the bulk rules under them.
 /// </summary>
 public class RequestTests
 {

@@ -9,7 +9,7 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     The rules under the grid and the librarian jobs: priorities, status codes, next states, dates.
+///     The rules under the grid and the librarian work: priorities, status codes, next states, dates.
 /// </summary>
 public class RulesTests
 {

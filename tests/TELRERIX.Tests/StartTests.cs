@@ -5,7 +5,7 @@ using Xunit;
 namespace TELRERIX.Tests;
 
 /// <summary>
-///     Job 1: the start checks the API, then the login dialog signs the user in.
+///     The start checks the API, then the login dialog signs the user in.
 /// </summary>
 public class StartTests
 {
