@@ -355,10 +355,10 @@ namespace TELRERIX.Controllers
 
             var stat = new FormUpdateStatus {StartPosition = FormStartPosition.CenterParent};
             FormUpdateStatus.Component = 1; // default to schematic
-            var stringisLogic = view.SelectedRows[0].Cells["SYM Required"].Value.ToString().ToUpper();
-            var stringisFootprint = view.SelectedRows[0].Cells["FP Required"].Value.ToString().ToUpper();
-            FormUpdateStatus.IsLogic = stringisLogic == "YES";
-            FormUpdateStatus.IsFootprint = stringisFootprint == "YES";
+            var symbolRequired = view.SelectedRows[0].Cells["SYM Required"].Value.ToString().ToUpper();
+            var footprintRequired = view.SelectedRows[0].Cells["FP Required"].Value.ToString().ToUpper();
+            FormUpdateStatus.IsLogic = symbolRequired == "YES";
+            FormUpdateStatus.IsFootprint = footprintRequired == "YES";
             FormUpdateStatus.IsCompanyUser = MainController.UserProfile.IsCysavexUser;
 
             FormUpdateStatus.NewStatus = "";

@@ -121,11 +121,11 @@ namespace TELRERIX.Controllers
         {
             // the original naming of the cells changed, so check if it's the newer format
             var cellNames = new List<string>() { "Customer Request No.", "InternalPN" };
-            foreach (var cell in row.Cells as DataGridViewCellCollection)
+            foreach (DataGridViewCell cell in row.Cells)
             {
-                if (cellNames.Contains(((DataGridViewCell)cell).OwningColumn.Name))
+                if (cellNames.Contains(cell.OwningColumn.Name))
                 {
-                    return row.Cells[((DataGridViewCell)cell).OwningColumn.Name].Value.ToString();
+                    return row.Cells[cell.OwningColumn.Name].Value.ToString();
                 }
             }
             return "";

@@ -14,28 +14,24 @@ namespace TELRERIX.Controllers
 
         public static List<Company> GetActiveCompanyList()
         {
-            var old = RestEndpoints.GetActiveCompanies();
-            var list = old.Select(item => new Company()
+            var companies = RestEndpoints.GetActiveCompanies();
+            return companies.Select(item => new Company()
             {
                 Id = int.Parse(item["rowID"]),
                 Name = item["companyName"],
                 Active = int.Parse(item["showInList"]) != 0
             }).ToList();
-
-            return list;
         }
 
         public static List<Company> GetAllCompaniesList()
         {
-            var old = RestEndpoints.GetAllCompanies();
-            var list = old.Select(item => new Company()
+            var companies = RestEndpoints.GetAllCompanies();
+            return companies.Select(item => new Company()
             {
                 Id = int.Parse(item["rowID"]),
                 Name = item["companyName"],
                 Active = int.Parse(item["showInList"]) != 0
             }).ToList();
-
-            return list;
         }
 
         public static bool UpdateCompanyDetails(Company company)
@@ -55,9 +51,9 @@ namespace TELRERIX.Controllers
             return RestEndpoints.AddCompany(company, active);
         }
 
-        public static void DeleteCompanyById(int userId)
+        public static void DeleteCompanyById(int companyId)
         {
-            RestEndpoints.DeleteCompanyById(userId);
+            RestEndpoints.DeleteCompanyById(companyId);
         }
 
         public static Company Find(string companyName)

@@ -56,7 +56,7 @@ internal static class FormUserProfileAdminController
 
         // Id goes in the URL, not the body. Locked is sent as "1" or "0" to match the format
         // GetUserList reads.
-        var serializeObject = new Dictionary<string, string>
+        var details = new Dictionary<string, string>
         {
             { "Email", user.Email },
             { "Name", user.Name },
@@ -65,7 +65,7 @@ internal static class FormUserProfileAdminController
             { "PrimaryRole", user.PrimaryRole },
             {"Locked", user.IsAccountLocked ? "1" : "0"}
         };
-        var userString = JsonConvert.SerializeObject(serializeObject);
+        var userString = JsonConvert.SerializeObject(details);
         // The endpoint returns an empty string on success, and any text in the reply counts as a
         // failure.
         return RestEndpoints.UpdateUserAccountDetails(user.Id, userString) == string.Empty;

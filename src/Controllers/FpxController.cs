@@ -244,15 +244,15 @@ public static class FpxController
     /// Format: line 1 starts with "FPX" followed by a space and a version, line 2 holds
     /// tab-separated column names, and each later line is one part.
     /// </summary>
-    private static List<Part> FpxToParts(string fxpFilename)
+    private static List<Part> FpxToParts(string fpxFilename)
     {
-        Log.Info($"Converting file '{fxpFilename}' to a part.");
-        using var file = new StreamReader(fxpFilename);
+        Log.Info($"Converting file '{fpxFilename}' to a part.");
+        using var file = new StreamReader(fpxFilename);
         var headerText = file.ReadLine();
         if (headerText == null || !headerText.StartsWith("FPX"))
         {
             // throw an exception, as all else is meaningless
-            Log.Error($"Header is missing in file: {fxpFilename}.");
+            Log.Error($"Header is missing in file: {fpxFilename}.");
             throw new FileLoadException("FPX header is missing");
         }
 
@@ -264,7 +264,7 @@ public static class FpxController
         if (headerLine2 == null)
         {
             // throw an exception, as all else is meaningless
-            Log.Error($"Column metadata is missing in the file: {fxpFilename}.");
+            Log.Error($"Column metadata is missing in the file: {fpxFilename}.");
             throw new FileLoadException("FPX column metadata is missing");
         }
 

@@ -169,11 +169,11 @@ internal class GridController
             {
                 try
                 {
-                    var arrayIndex = row.ItemArray[ordinal].ToString();
+                    var priority = row.ItemArray[ordinal].ToString();
                     // Empty cells leave the new column null instead of making an empty wrapper.
-                    if (arrayIndex != "")
+                    if (priority != "")
                     {
-                        row["temporary"] = new PriorityWrapper(arrayIndex);
+                        row["temporary"] = new PriorityWrapper(priority);
                     }
                 }
                 catch (Exception e)

@@ -62,9 +62,9 @@ public static class PartRequestController
     /// <summary>
     ///     Gets the manufacturer part number.
     /// </summary>
-    public static string FindById(int request)
+    public static string FindById(int requestId)
     {
-        return RestEndpoints.GetRequestPartNumber(request);
+        return RestEndpoints.GetRequestPartNumber(requestId);
     }
     
     #region Request Controller functions
@@ -75,9 +75,7 @@ public static class PartRequestController
     {
         try
         {
-            return (Dictionary<string, string>)
-                JsonConvert.DeserializeObject(RestEndpoints.GetRequest(requestId),
-                    typeof(Dictionary<string, string>));
+            return JsonConvert.DeserializeObject<Dictionary<string, string>>(RestEndpoints.GetRequest(requestId));
         }
         catch (DataException ex)
         {

@@ -18,7 +18,7 @@ internal class ReleasedRequestsController
 
     private readonly string _footprintPath;
     private readonly string _symbolPath;
-    private readonly string __stepPath;
+    private readonly string _stepPath;
     private Dictionary<string, bool> _fileTypes;
 
     /// <summary>
@@ -29,7 +29,7 @@ internal class ReleasedRequestsController
     {
         _footprintPath = footprintPath + "\\";
         _symbolPath = symbolPath + "\\";
-        __stepPath = stepPath + "\\";
+        _stepPath = stepPath + "\\";
     }
 
     public ReleaseList GetReleaseList()
@@ -37,9 +37,9 @@ internal class ReleasedRequestsController
         return JsonConvert.DeserializeObject<ReleaseList>(RestEndpoints.GetReleaseSymbolZipFileList());
     }
 
-    public ZipFilenames GetReleaseZipFilenames(int requesrId)
+    public ZipFilenames GetReleaseZipFilenames(int requestId)
     {
-        return JsonConvert.DeserializeObject<ZipFilenames>(RestEndpoints.GetReleaseZipFilenames(requesrId));
+        return JsonConvert.DeserializeObject<ZipFilenames>(RestEndpoints.GetReleaseZipFilenames(requestId));
     }
 
     /// <summary>
@@ -50,11 +50,9 @@ internal class ReleasedRequestsController
     {
         if (filename == "") return false;
         var dir = new DirectoryInfo(_footprintPath);
-        var lf = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
-        foreach (var file in lf) Log.Debug($"Matching file: {file.FullName}");
-        var results = lf.Any(file => string.Equals(file.Name, filename + ".pcblib", StringComparison.OrdinalIgnoreCase));
-
-        return results;
+        var files = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
+        foreach (var file in files) Log.Debug($"Matching file: {file.FullName}");
+        return files.Any(file => string.Equals(file.Name, filename + ".pcblib", StringComparison.OrdinalIgnoreCase));
     }
 
     /// <summary>
@@ -66,9 +64,9 @@ internal class ReleasedRequestsController
         try
         {
             var dir = new DirectoryInfo(_symbolPath);
-            var lf = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
-            foreach (var file in lf) Log.Debug($"Matching file: {file.FullName}");
-            return lf.Any(file => string.Equals(file.Name, filename + ".schlib", StringComparison.OrdinalIgnoreCase));
+            var files = dir.GetFiles("*" + filename + "*", SearchOption.TopDirectoryOnly);
+            foreach (var file in files) Log.Debug($"Matching file: {file.FullName}");
+            return files.Any(file => string.Equals(file.Name, filename + ".schlib", StringComparison.OrdinalIgnoreCase));
         }
         catch (Exception ex)
         {
@@ -84,9 +82,9 @@ internal class ReleasedRequestsController
     /// </summary>
     public bool FindLocalStepFile(string filename)
     {
-        var pathNFilename = __stepPath + filename;
-        if (File.Exists(pathNFilename + ".stp")) return true;
-        return File.Exists(pathNFilename + ".step");
+        var stepFile = _stepPath + filename;
+        if (File.Exists(stepFile + ".stp")) return true;
+        return File.Exists(stepFile + ".step");
     }
 
     /// <summary>

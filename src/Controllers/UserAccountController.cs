@@ -39,14 +39,14 @@ internal static class UserAccountController
         Log.Info("Updating user password.");
 
         // The payload sends both the profile name and the password.
-        var passwordFull = new Dictionary<string, string>
+        var payload = new Dictionary<string, string>
         {
             {"Name", profileName},
             {"Password", password}
         };
 
         // This is updating not only the password but also the account name
-        var response = RestEndpoints.UpdateUserPassword(primaryId, JsonConvert.SerializeObject(passwordFull));
+        var response = RestEndpoints.UpdateUserPassword(primaryId, JsonConvert.SerializeObject(payload));
         if (response.Length == 0)
             return false;
         Log.Warn("Something did not go well");
