@@ -104,20 +104,20 @@ namespace TELRERIX.Data
                 // catch below.
                 using var resp = request.GetResponse();
 
-                var str = resp.GetResponseStream();
-                if (str == null)
+                var stream = resp.GetResponseStream();
+                if (stream == null)
                 {
                     Log.Error("Unable to read stream response.");
                     return -1;
                 }
 
-                var reader = new StreamReader(str);
-                var s = reader.ReadToEnd();
+                var reader = new StreamReader(stream);
+                var body = reader.ReadToEnd();
                 // Any body containing the text "error", anywhere and in lowercase, counts as a
                 // failure and returns -4.
-                if (s.Contains("error"))
+                if (body.Contains("error"))
                 {
-                    Log.Error(s);
+                    Log.Error(body);
                     return -4;
                 }
             }
@@ -136,15 +136,15 @@ namespace TELRERIX.Data
         /// <summary>
         /// Performs an HTTP GET operation which retrieves a list of properties from a database via. a SQL query command.
         /// </summary>
-        /// <param name="s">The URL referencing the endpoint to retrieve data from a SQL database.</param>
+        /// <param name="serviceUrl">The URL referencing the endpoint to retrieve data from a SQL database.</param>
         /// <returns>An instance of a DataTable containing one or more list items.</returns>
-        public static DataTable HttpGetDataTable(string s)
+        public static DataTable HttpGetDataTable(string serviceUrl)
         {
             try
             {
-                // The URL goes through MyUrlEncode first so that path characters survive into the
-                // request.
-                var request = (HttpWebRequest)CustomWebRequest.Create(MyUrlEncode(s));
+                // The URL goes through CreateUriWithRawPath first so that path characters survive
+                // into the request.
+                var request = (HttpWebRequest)CustomWebRequest.Create(CreateUriWithRawPath(serviceUrl));
                 request.Method = "GET";
                 request.ContentType = "application/json";
                 request.UseDefaultCredentials = false;
@@ -152,12 +152,11 @@ namespace TELRERIX.Data
 
                 try
                 {
-                    using (var sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()))
+                    using (var sr = new StreamReader(request.GetResponse().GetResponseStream()))
                     {
                         // The JSON has to be an array of flat objects for DataTable conversion;
                         // any other shape throws and this method returns null.
-                        var data = (DataTable)JsonConvert.DeserializeObject(sr.ReadToEnd(), typeof(DataTable));
-                        return data;
+                        return JsonConvert.DeserializeObject<DataTable>(sr.ReadToEnd());
                     }
                 }
                 catch (Exception ex)
@@ -179,7 +178,7 @@ namespace TELRERIX.Data
         /// Changes the process-wide http and https UriParser flags through reflection, so every Uri
         /// created afterwards in this process is affected, not just this one.
         /// </summary>
-        private static Uri MyUrlEncode(string url)
+        private static Uri CreateUriWithRawPath(string url)
         {
             // This Uri is built before the flags change and is discarded; the Uri that is returned
             // is built after the change.
@@ -190,10 +189,10 @@ namespace TELRERIX.Data
             var getSyntaxMethod =
                 typeof(UriParser).GetMethod("GetSyntax", BindingFlags.Static | BindingFlags.NonPublic);
 
-            var uriParser = typeof(UriParser).GetField("m_Flags",
+            var flagsField = typeof(UriParser).GetField("m_Flags",
                 BindingFlags.Instance | BindingFlags.NonPublic);
 
-            if (getSyntaxMethod != null && uriParser != null)
+            if (getSyntaxMethod != null && flagsField != null)
             {
                 foreach (string scheme in new[] { "http", "https" })
                 {
@@ -201,11 +200,11 @@ namespace TELRERIX.Data
                     var parser = (UriParser)getSyntaxMethod.Invoke(null, new object[] { scheme });
                     if (parser != null)
                     {
-                        var flagsValue = (int)uriParser.GetValue(parser);
+                        var flagsValue = (int)flagsField.GetValue(parser);
                         // Clear the CanonicalizeAsFilePath attribute
                         if ((flagsValue & 0x1000000) != 0)
                         {
-                            uriParser.SetValue(parser, flagsValue & ~0x1000000);
+                            flagsField.SetValue(parser, flagsValue & ~0x1000000);
                         }
                     }
                 }
@@ -236,7 +235,7 @@ namespace TELRERIX.Data
 
                 try
                 {
-                    using (var sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream() ??
+                    using (var sr = new StreamReader(request.GetResponse().GetResponseStream() ??
                                                      throw new InvalidOperationException()))
                     {
                         var data = sr.ReadToEnd();
@@ -307,7 +306,7 @@ namespace TELRERIX.Data
 
                 try
                 {
-                    using (var sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()))
+                    using (var sr = new StreamReader(request.GetResponse().GetResponseStream()))
                     {
                         var data = sr.ReadToEnd();
                         // When isJson is false, the raw text is first serialized into a JSON
@@ -717,7 +716,7 @@ namespace TELRERIX.Data
                         requestStream.Write(bytedata, 0, bytedata.Length);
                     }
 
-                    var res = (WebResponse) request.GetResponse();
+                    var res = request.GetResponse();
                     using (var sr = new StreamReader(res.GetResponseStream() ?? throw new InvalidOperationException()))
                     {
                         Log.Debug("Reading user authentication response");
@@ -725,28 +724,28 @@ namespace TELRERIX.Data
                         var data = sr.ReadToEnd();
 
 
-                        Dictionary<string, string> list = null;
+                        Dictionary<string, string> userDetails = null;
 
                         // In version 4, of the endpoint, it returns a dict object, in version 3 it returned
                         // a list type object type.
-                        List<Dictionary<string, string>> oldValue = null;
+                        List<Dictionary<string, string>> userDetailsList = null;
                         // First tries to read the body as a list, the version 3 shape; a plain
                         // object throws JsonSerializationException and is then read as a single
                         // dictionary, the version 4 shape.
                         try
                         {
                             Log.Debug("Decoding version 3 authentication response.");
-                            oldValue = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(data);
+                            userDetailsList = JsonConvert.DeserializeObject<List<Dictionary<string, string>>>(data);
 
-                            if (oldValue == null)
+                            if (userDetailsList == null)
                                 return null;
                         }
                         catch (JsonSerializationException ex)
                         {
                             Log.Debug("Decoding version 4 authentication response.");
-                            list = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
+                            userDetails = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
 
-                            if (list == null)
+                            if (userDetails == null)
                                 return null;
                         }
 
@@ -765,7 +764,7 @@ namespace TELRERIX.Data
                         // Returns the version 4 dictionary if there is one, otherwise the first
                         // element of the version 3 list. An empty version 3 list throws here and
                         // ends in the null return.
-                        return list ?? oldValue?[0];
+                        return userDetails ?? userDetailsList?[0];
                     }
                 }
                 catch (Exception ex)
@@ -838,10 +837,9 @@ namespace TELRERIX.Data
 
                 try
                 {
-                    using (var sr = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()))
+                    using (var sr = new StreamReader(request.GetResponse().GetResponseStream()))
                     {
-                        var data = sr.ReadToEnd();
-                        return data;
+                        return sr.ReadToEnd();
                     }
                 }
                 catch (WebException ex)

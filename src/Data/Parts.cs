@@ -55,10 +55,10 @@ namespace TELRERIX.Data
             return webReq;
         }
 
-        public static System.Net.WebRequest Create(string s)
+        public static System.Net.WebRequest Create(string url)
         {
             // Throws UriFormatException if the string is not an absolute URI.
-            return Create(new Uri(s));
+            return Create(new Uri(url));
         }
 
         /// <summary>
@@ -185,20 +185,19 @@ namespace TELRERIX.Data
         /// </summary>
         public int CompareTo(object obj)
         {
-            PriorityWrapper p1 = this;
-            PriorityWrapper p2 = obj as PriorityWrapper;
-            if (p2 == null)
+            PriorityWrapper other = obj as PriorityWrapper;
+            if (other == null)
                 return 0;
 
-            if (!this.priorities.Contains(p2._priority))
+            if (!this.priorities.Contains(other._priority))
                 return 0;
 
-            if (!this.priorities.Contains(p1._priority))
+            if (!this.priorities.Contains(_priority))
                 return 0;
 
 
             // Compares list positions, e.g. "High" (1) against "Low" (3) gives -1.
-            return Array.IndexOf(priorities, p1._priority).CompareTo(Array.IndexOf(priorities, p2._priority));
+            return Array.IndexOf(priorities, _priority).CompareTo(Array.IndexOf(priorities, other._priority));
         }
 
 

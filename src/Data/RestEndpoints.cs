@@ -57,8 +57,7 @@ namespace TELRERIX.Data
             var resp = HttpIo.HttpGetJsonEndpoint(url);
             if (resp != null)
             {
-                var settings = JsonConvert.DeserializeObject<Dictionary<string, string>>(resp);
-                return settings;
+                return JsonConvert.DeserializeObject<Dictionary<string, string>>(resp);
             }
             throw new DataException("Unable to retrieve application settings");
         }
@@ -89,15 +88,13 @@ namespace TELRERIX.Data
             Log.Debug("Accessing Company list endpoint.");
             // The path already carries "api/v4" while GetUrl adds the version 3 base, so the final
             // URL combines both.
-            var localCompanies = HttpIo.HttpGet(GetUrl("api/v4/company"));
-            return localCompanies;
+            return HttpIo.HttpGet(GetUrl("api/v4/company"));
         }
 
         public static List<Dictionary<string, string>> GetActiveCompanies()
         {
             Log.Debug("Get a list of active companies.");
-            var localCompanies = HttpIo.HttpGet(GetUrl("api/v4/company/active"));
-            return localCompanies;
+            return HttpIo.HttpGet(GetUrl("api/v4/company/active"));
         }
 
         public static string UpdateCompanyDetails(int key, string payload)
@@ -119,9 +116,8 @@ namespace TELRERIX.Data
         {
             // The filter values are appended raw without URL encoding; a value containing a slash
             // or space changes the path segments the server sees.
-            var dataTable = HttpIo.HttpGetDataTable(GetUrl("v2/requests/timekeeping/status") + "/" +
-                                                    activity + "/priority/" + priority + "/company/" + company);
-            return dataTable;
+            return HttpIo.HttpGetDataTable(GetUrl("v2/requests/timekeeping/status") + "/" +
+                                           activity + "/priority/" + priority + "/company/" + company);
         }
 
         /// <summary>
@@ -131,9 +127,8 @@ namespace TELRERIX.Data
         public static DataTable GetRequestStatusTableData(string active, string priority, string company)
         {
             // Same raw path building as the timekeeping query; filters must already be path-safe.
-            var dataTable = HttpIo.HttpGetDataTable(GetUrl("v2/requests/status") + "/" +
-                                                    active + "/priority/" + priority + "/company/" + company);
-            return dataTable;
+            return HttpIo.HttpGetDataTable(GetUrl("v2/requests/status") + "/" +
+                                           active + "/priority/" + priority + "/company/" + company);
         }
 
         /// <summary>
@@ -161,8 +156,7 @@ namespace TELRERIX.Data
         {
             Log.Debug("Update a parts request.");
             var url = GetUrl("v2/requests/update");
-            var resp = HttpIo.httpPut(url, request);
-            return resp;
+            return HttpIo.httpPut(url, request);
         }
 
         /// <summary>
@@ -184,9 +178,7 @@ namespace TELRERIX.Data
         public static bool AddBulkParts(string payload)
         {
             var url = GetUrl("v2/request/part/bulk/add");
-            var retVal = HttpIo.httpPostJson(url, payload);
-
-            return retVal;
+            return HttpIo.httpPostJson(url, payload);
         }
 
         /// <summary>
@@ -248,8 +240,7 @@ namespace TELRERIX.Data
         public static string UpdatePartCheckOut(int key, string payload)
         {
             Log.Debug($"Updating part {key} check out.");
-            var resp = HttpIo.httpPut(GetUrl($"v3/request/checkout/footprint/{key}"), payload);
-            return resp;
+            return HttpIo.httpPut(GetUrl($"v3/request/checkout/footprint/{key}"), payload);
         }
 
         /// <summary>
@@ -261,8 +252,7 @@ namespace TELRERIX.Data
         public static string UpdateSchematicStatus(int requestId, string payload)
         {
             Log.Debug($"Setting schematic component of request '{requestId}'");
-            var resp = HttpIo.httpPut(GetUrl($"v3/request/schematic/{requestId}"), payload);
-            return resp;
+            return HttpIo.httpPut(GetUrl($"v3/request/schematic/{requestId}"), payload);
         }
 
         /// <summary>
@@ -274,8 +264,7 @@ namespace TELRERIX.Data
         public static string UpdateFootprintComponentStage(int requestId, string payload)
         {
             Log.Debug($"Setting footprint component of request '{requestId}'");
-            var resp = HttpIo.httpPut(GetUrl($"v3/request/{requestId}/stage"), payload);
-            return resp;
+            return HttpIo.httpPut(GetUrl($"v3/request/{requestId}/stage"), payload);
         }
 
 
@@ -327,8 +316,7 @@ namespace TELRERIX.Data
         public static string GetRequest(int requestId)
         {
             var url = $"{GetUrl("api/v4/request")}/{requestId}";
-            var resp = HttpIo.HttpGetJsonEndpoint(url);
-            return resp;
+            return HttpIo.HttpGetJsonEndpoint(url);
         }
 
         /// <summary>
@@ -367,23 +355,19 @@ namespace TELRERIX.Data
         public static List<Dictionary<string, string>> GetUserByName(string name)
         {
             // Name is appended unencoded, with the same path rules as the availability check.
-            var resp = HttpIo.HttpGet(GetUrl("v1/user/get/name/" + name));
-            return resp;
+            return HttpIo.HttpGet(GetUrl("v1/user/get/name/" + name));
         }
 
 
         public static List<Dictionary<string, string>> AddNewUser(string userProfile)
         {
-            var resp = HttpIo.httpPost(GetUrl("v1/user/add"), userProfile);
-            return resp;
+            return HttpIo.httpPost(GetUrl("v1/user/add"), userProfile);
         }
 
 
         public static bool DeleteUserById(int id)
         {
-            var resp = HttpIo.httpDelete($"{GetUrl("v2/remove/user")}/{id}");
-
-            return resp;
+            return HttpIo.httpDelete($"{GetUrl("v2/remove/user")}/{id}");
         }
 
 
@@ -395,8 +379,7 @@ namespace TELRERIX.Data
         {
             Log.Info("Resetting a user's password");
             // The leading slash yields a double slash after the base URL, as with ping.
-            var resp = HttpIo.HttpPutReturnList(GetUrl("/v2/user/forgotPassword"), payload);
-            return resp;
+            return HttpIo.HttpPutReturnList(GetUrl("/v2/user/forgotPassword"), payload);
         }
 
         /// <summary>
@@ -442,8 +425,7 @@ namespace TELRERIX.Data
             // Offset and count page through results, e.g. offset 500 and count 500 return records
             // 501 to 1000; exact is 0 for fuzzy and 1 for exact match.
             var url = string.Format("v3/lib/search/{0}/{1}/{2}", offset, count, exact);
-            var resp = HttpIo.Post(GetUrl(url), payload);
-            return resp;
+            return HttpIo.Post(GetUrl(url), payload);
         }
 
         /// <summary>
@@ -468,17 +450,14 @@ namespace TELRERIX.Data
         public static int UploadPartRequestReleaseZipFile(string file, string requestId)
         {
             var url = GetUrl("v2/requests/part/releaseFileUpload") + "/" + requestId;
-            var retVal = HttpIo.HttpPostFile(url, file);
-            return retVal;
+            return HttpIo.HttpPostFile(url, file);
         }
 
 
         public static int UploadPartRequestReleaseFpxFile(string file, string requestId)
         {
             var url = GetUrl("v2/requests/part/releaseFileUploadFpx") + "/" + requestId;
-
-            var retVal = HttpIo.HttpPostFile(url, file);
-            return retVal;
+            return HttpIo.HttpPostFile(url, file);
         }
 
 

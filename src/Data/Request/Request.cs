@@ -198,11 +198,11 @@ namespace TELRERIX.Data.Request
                 Datasheet = state.Datasheet;
 
                 // If a component type appears more than once, the last entry of that type wins.
-                foreach (TELRERIX.Models.ComponentStatus component in state.Components)
+                foreach (ComponentStatus component in state.Components)
                 {
                     switch (component.Type)
                     {
-                        case TELRERIX.Models.ComponentType.Schematic:
+                        case ComponentType.Schematic:
                             {
                                 SchematicRequired = component.Required;
                                 SchematicStatus = component.State;
@@ -210,7 +210,7 @@ namespace TELRERIX.Data.Request
                                 SchematicReleaseFile = component.File;
                                 break;
                             }
-                        case TELRERIX.Models.ComponentType.Footprint:
+                        case ComponentType.Footprint:
                             {
                                 FootprintRequired = component.Required;
                                 FootprintStatus = component.State;
@@ -241,14 +241,12 @@ namespace TELRERIX.Data.Request
         {
             // Throws if the status cell's Value is null. The display text is mapped back to its
             // numeric code.
-            var result = RequestStatusCodes.GetKeyFromValue(row.Cells[FootprintStatusCol].Value.ToString());
-            return result;
+            return RequestStatusCodes.GetKeyFromValue(row.Cells[FootprintStatusCol].Value.ToString());
         }
 
         public static int GetSchematicStatus(DataGridViewRow row)
         {
-            var result = RequestStatusCodes.GetKeyFromValue(row.Cells[SchematicStatusCol].Value.ToString());
-            return result;
+            return RequestStatusCodes.GetKeyFromValue(row.Cells[SchematicStatusCol].Value.ToString());
         }
 
         public bool IsFootprintCheckedOut()
