@@ -34,8 +34,8 @@ internal class PartRequestFormController
         if (result != DialogResult.OK) return false;
         // The form's results are read from static state on FormPartRequest after the dialog
         // closes.
-        if (FormPartRequest.d != null && FormPartRequest.d.Count > 0 &&
-            RestAddPartRequest(FormPartRequest.d))
+        if (FormPartRequest.SubmittedValues != null && FormPartRequest.SubmittedValues.Count > 0 &&
+            RestAddPartRequest(FormPartRequest.SubmittedValues))
         {
             Log.Info("Part Request submitted successfully.");
             MessageBox.Show("Part Submitted Successfully");

@@ -7,7 +7,7 @@ namespace TELRERIX.Forms
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Button buttonSubmit;
         private System.Windows.Forms.Button buttonAddRows;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button buttonAttachZip;
 
         protected override void Dispose(bool disposing)
         {
@@ -24,7 +24,7 @@ namespace TELRERIX.Forms
             this.buttonCancel = new System.Windows.Forms.Button();
             this.buttonSubmit = new System.Windows.Forms.Button();
             this.buttonAddRows = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.buttonAttachZip = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
             this.SuspendLayout();
             // 
@@ -81,23 +81,23 @@ namespace TELRERIX.Forms
             this.buttonAddRows.UseVisualStyleBackColor = true;
             this.buttonAddRows.Click += new System.EventHandler(this.ButtonAddRows_Click);
             // 
-            // button1
+            // buttonAttachZip
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.button1.Location = new System.Drawing.Point(380, 622);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(85, 23);
-            this.button1.TabIndex = 16;
-            this.button1.Text = "Attach Zip File";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.Button1_Click);
+            this.buttonAttachZip.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.buttonAttachZip.Location = new System.Drawing.Point(380, 622);
+            this.buttonAttachZip.Name = "buttonAttachZip";
+            this.buttonAttachZip.Size = new System.Drawing.Size(85, 23);
+            this.buttonAttachZip.TabIndex = 16;
+            this.buttonAttachZip.Text = "Attach Zip File";
+            this.buttonAttachZip.UseVisualStyleBackColor = true;
+            this.buttonAttachZip.Click += new System.EventHandler(this.ButtonAttachZip_Click);
             // 
             // FormBulkRequest
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1240, 649);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.buttonAttachZip);
             this.Controls.Add(this.buttonAddRows);
             this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.buttonSubmit);

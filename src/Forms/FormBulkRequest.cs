@@ -212,7 +212,7 @@ namespace TELRERIX.Forms
             {
                 var part = new Dictionary<string, string>();
                 var valid = true;
-                var blank = false;
+                var hasText = false;
                 foreach (DataGridViewCell c in nr.Cells)
                 {
                     var name = c.OwningColumn.Name;
@@ -245,11 +245,11 @@ namespace TELRERIX.Forms
                             }
                         }
 
-                        // blank becomes true once any text cell in the row is non-empty. Checkbox
+                        // hasText becomes true once any text cell in the row is non-empty. Checkbox
                         // and drop-down values alone do not make a row count as filled.
                         if (c is DataGridViewTextBoxCell && c.Value != null && !string.IsNullOrEmpty(c.Value.ToString()))
                         {
-                            blank = true;
+                            hasText = true;
                         }
 
                         // A value is recorded while no required cell so far has been empty.
@@ -261,7 +261,7 @@ namespace TELRERIX.Forms
                 }
 
                 // Rows with no text entered are skipped silently, and only a log entry is written.
-                if (!blank)
+                if (!hasText)
                 {
                     Log.Warn("Bulk upload submitted with no data elements.");
                     continue;
@@ -345,9 +345,9 @@ namespace TELRERIX.Forms
                 // This grows the grid so every pasted line has a row, plus one spare. For example,
                 // pasting 10 lines at row 20 of a 25-row grid adds 20 + 10 - 25 + 1 = 6 rows.
                 if(dataGridView1.RowCount < rowIndex + lines.Length + 1) AddRows(rowIndex + lines.Length - dataGridView1.RowCount + 1);
-                foreach(var d in lines)
+                foreach(var line in lines)
                 {
-                    dataGridView1.Rows[rowIndex++].Cells[colIndex].Value = d;
+                    dataGridView1.Rows[rowIndex++].Cells[colIndex].Value = line;
                 }
             }
             else if (Clipboard.ContainsImage())
@@ -396,7 +396,7 @@ namespace TELRERIX.Forms
             dgvTextBox.KeyDown += DataGridView1_KeyDown;
         }
 
-        private void Button1_Click(object sender, EventArgs e)
+        private void ButtonAttachZip_Click(object sender, EventArgs e)
         {
             var ofd = new OpenFileDialog
             {

@@ -15,7 +15,7 @@ namespace TELRERIX.Forms
 {
     public class FormPartRequest : Form
     {
-        public static Dictionary<string, string> d;
+        public static Dictionary<string, string> SubmittedValues;
         private readonly Dictionary<string, Control> controls;
         private bool closing;
 
@@ -48,9 +48,9 @@ namespace TELRERIX.Forms
 
         private void InitFormConstructor(string company)
         {
-            // d is static, so it is cleared here to keep a new form from exposing the values
-            // submitted by a previous one.
-            d = null;
+            // SubmittedValues is static, so it is cleared here to keep a new form from exposing
+            // the values submitted by a previous one.
+            SubmittedValues = null;
             closing = false;
             Log.Info("Initializing the manufacturer controller");
             _mfgController = new ManufacturerController();
@@ -336,14 +336,14 @@ namespace TELRERIX.Forms
             }
 
             // Submit goes below the last generated row, at the left margin.
-            Button b = new Button
+            Button submitButton = new Button
             {
                 Location = new Point(x1Pos, y1Pos),
                 Text = "Submit"
             };
-            b.Click += B_Click;
-            b.Margin = new Padding(b.Margin.Left, b.Margin.Top, b.Margin.Bottom, b.Margin.Bottom+5);
-            panel1.Controls.Add(b);
+            submitButton.Click += SubmitButton_Click;
+            submitButton.Margin = new Padding(submitButton.Margin.Left, submitButton.Margin.Top, submitButton.Margin.Bottom, submitButton.Margin.Bottom+5);
+            panel1.Controls.Add(submitButton);
             Refresh();
         }
 
@@ -354,7 +354,7 @@ namespace TELRERIX.Forms
             Log.Info("Attempting to upload a datasheet.");
             // The template must map ptD to a single-line TextBox; otherwise this throws
             // KeyNotFoundException or InvalidCastException.
-            var ptD = (TextBox)controls["ptD"];  //Datasheet TextBox
+            var datasheetBox = (TextBox)controls["ptD"];
             using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
                 if (openFileDialog.ShowDialog() != DialogResult.OK) return;
@@ -365,12 +365,12 @@ namespace TELRERIX.Forms
                     Log.Warn("The datasheet upload failed.");
                     return;
                 }
-                ptD.Text = uploadUrl;
-                Log.InfoFormat("URL: " + ptD.Text);
+                datasheetBox.Text = uploadUrl;
+                Log.InfoFormat("URL: " + datasheetBox.Text);
             }
         }
 
-        private void B_Click(object sender, EventArgs e)
+        private void SubmitButton_Click(object sender, EventArgs e)
         {
             var now = DateTime.Now;
             // H gives an unpadded 24-hour hour, such as 9:05:07 in the morning and 21:05:07 in the
@@ -409,9 +409,9 @@ namespace TELRERIX.Forms
                 controls.Add("ReqOrigin", new TextBox { Text = "CADL-" + FormDesktop.CurrentCompany });
             }
 
-            // d is rebuilt on every click. After a failed validation it still holds the last
+            // SubmittedValues is rebuilt on every click. After a failed validation it still holds the last
             // attempt's values while the form stays open.
-            d = new Dictionary<string, string>();
+            SubmittedValues = new Dictionary<string, string>();
 
             foreach (KeyValuePair<string, Control> entry in controls)
             {
@@ -419,122 +419,122 @@ namespace TELRERIX.Forms
                 // TextBox, so it needs its own branch below.
                 if (entry.Value.GetType() == typeof(TextBox))
                 {
-                    d[entry.Key] = ((TextBox) entry.Value).Text;
+                    SubmittedValues[entry.Key] = entry.Value.Text;
                 }
                 else if (entry.Value.GetType() == typeof(CheckBox))
                 {
-                    d[entry.Key] = ((CheckBox) entry.Value).Checked ? "YES" : "NO";
+                    SubmittedValues[entry.Key] = ((CheckBox) entry.Value).Checked ? "YES" : "NO";
                 }
                 else if (entry.Value.GetType() == typeof(ComboBox))
                 {
-                    d[entry.Key] = ValidateComboBoxValue((ComboBox)entry.Value, ((ComboBox)entry.Value).SelectedIndex, ((ComboBox)entry.Value).Text);
+                    SubmittedValues[entry.Key] = ValidateComboBoxValue((ComboBox)entry.Value, ((ComboBox)entry.Value).SelectedIndex, ((ComboBox)entry.Value).Text);
                 }
                 else if (entry.Value.GetType() == typeof(RichTextBox))
                 {
-                    d[entry.Key] = ((RichTextBox) entry.Value).Text;
+                    SubmittedValues[entry.Key] = entry.Value.Text;
                 }
             }
 
-            if (!d.ContainsKey("Priority"))
+            if (!SubmittedValues.ContainsKey("Priority"))
             {
-                d["Priority"] = "Normal";
+                SubmittedValues["Priority"] = "Normal";
             }
 
-            if (!d.ContainsKey("Status"))
+            if (!SubmittedValues.ContainsKey("Status"))
             {
-                d["Status"] = "1";
+                SubmittedValues["Status"] = "1";
             }
 
-            if (!d.ContainsKey("ReqDate"))
+            if (!SubmittedValues.ContainsKey("ReqDate"))
             {
-                d["ReqDate"] = "";
+                SubmittedValues["ReqDate"] = "";
             }
 
-            if (!d.ContainsKey("ptFN"))
+            if (!SubmittedValues.ContainsKey("ptFN"))
             {
-                d["ptFN"] = "";
+                SubmittedValues["ptFN"] = "";
             }
 
-            if (!d.ContainsKey("ptCC"))
+            if (!SubmittedValues.ContainsKey("ptCC"))
             {
-                d["ptCC"] = "";
+                SubmittedValues["ptCC"] = "";
             }
 
-            if (!d.ContainsKey("ptM"))
+            if (!SubmittedValues.ContainsKey("ptM"))
             {
-                d["ptM"] = "";
+                SubmittedValues["ptM"] = "";
             }
 
-            if (!d.ContainsKey("ptPN"))
+            if (!SubmittedValues.ContainsKey("ptPN"))
             {
-                d["ptPN"] = "";
+                SubmittedValues["ptPN"] = "";
             }
 
-            if (!d.ContainsKey("ptLD"))
+            if (!SubmittedValues.ContainsKey("ptLD"))
             {
-                d["ptLD"] = "";
+                SubmittedValues["ptLD"] = "";
             }
 
-            if (!d.ContainsKey("ptD"))
+            if (!SubmittedValues.ContainsKey("ptD"))
             {
-                d["ptD"] = "";
+                SubmittedValues["ptD"] = "";
             }
 
             // When the template does not map these keys they default to "0", which never equals
             // "YES", so validation always fails the logic-or-footprint rule.
-            if (!d.ContainsKey("LogicRequired"))
+            if (!SubmittedValues.ContainsKey("LogicRequired"))
             {
-                d["LogicRequired"] = "0";
+                SubmittedValues["LogicRequired"] = "0";
             }
 
-            if (!d.ContainsKey("FootprintRequired"))
+            if (!SubmittedValues.ContainsKey("FootprintRequired"))
             {
-                d["FootprintRequired"] = "0";
+                SubmittedValues["FootprintRequired"] = "0";
             }
 
-            if (!d.ContainsKey("ReqOrigin"))
+            if (!SubmittedValues.ContainsKey("ReqOrigin"))
             {
-                d["ReqOrigin"] = "";
+                SubmittedValues["ReqOrigin"] = "";
             }
 
-            if (!d.ContainsKey("ContactName"))
+            if (!SubmittedValues.ContainsKey("ContactName"))
             {
-                d["ContactName"] = "";
+                SubmittedValues["ContactName"] = "";
             }
 
-            if (!d.ContainsKey("ContactEmail"))
+            if (!SubmittedValues.ContainsKey("ContactEmail"))
             {
-                d["ContactEmail"] = "";
+                SubmittedValues["ContactEmail"] = "";
             }
 
-            if (!d.ContainsKey("LogicName"))
+            if (!SubmittedValues.ContainsKey("LogicName"))
             {
-                d["LogicName"] = "";
+                SubmittedValues["LogicName"] = "";
             }
 
-            if (!d.ContainsKey("Comments"))
+            if (!SubmittedValues.ContainsKey("Comments"))
             {
-                d["Comments"] = "";
+                SubmittedValues["Comments"] = "";
             }
 
-            if (!d.ContainsKey("Requestor"))
+            if (!SubmittedValues.ContainsKey("Requestor"))
             {
-                d["Requestor"] = "";
+                SubmittedValues["Requestor"] = "";
             }
 
-            if (!d.ContainsKey("ProjectName"))
+            if (!SubmittedValues.ContainsKey("ProjectName"))
             {
-                d["ProjectName"] = "";
+                SubmittedValues["ProjectName"] = "";
             }
 
-            if (!d.ContainsKey("InternalPN"))
+            if (!SubmittedValues.ContainsKey("InternalPN"))
             {
-                d["InternalPN"] = "";
+                SubmittedValues["InternalPN"] = "";
             }
 
-            if (!d.ContainsKey("FootprintStatus"))
+            if (!SubmittedValues.ContainsKey("FootprintStatus"))
             {
-                d["FootprintStatus"] = "0";
+                SubmittedValues["FootprintStatus"] = "0";
             }
 
             string validationMessage = ValidatePartRequestData();
@@ -595,12 +595,12 @@ namespace TELRERIX.Forms
         {
             string response = string.Empty;
 
-            if (!d.ContainsKey("LogicRequired"))
+            if (!SubmittedValues.ContainsKey("LogicRequired"))
             {
                 Log.Error("Parts Request form is missing 'LogicRequired' field");
                 return "The data form is incomplete. Please report this error to CysaVex Support";
             }
-            if (!d.ContainsKey("FootprintRequired"))
+            if (!SubmittedValues.ContainsKey("FootprintRequired"))
             {
                 Log.Error("Parts Request form is missing 'FootprintRequired' field");
                 return "The data form is incomplete. Please report this error to CysaVex Support";
@@ -609,16 +609,16 @@ namespace TELRERIX.Forms
             // Checks run in this order and the first failure is returned. Status and
             // FootprintStatus are recomputed only when every check passes; otherwise they keep
             // their default or template values.
-            if (d["LogicRequired"] != "YES" && d["FootprintRequired"] != "YES")
+            if (SubmittedValues["LogicRequired"] != "YES" && SubmittedValues["FootprintRequired"] != "YES")
             {
                 response = "Part request must contain at least one logic or footprint component.";
                 Log.Error(response);
                 return response;
             }
 
-            if (d.ContainsKey("ptM"))
+            if (SubmittedValues.ContainsKey("ptM"))
             {
-                if (d["ptM"].Length == 0)
+                if (SubmittedValues["ptM"].Length == 0)
                 {
                     response = "Manufacturer for logic part not specified.";
                     Log.Error(response);
@@ -631,9 +631,9 @@ namespace TELRERIX.Forms
                 return "The data form is incomplete. Please report this error to CysaVex Support";
             }
 
-            if (d.ContainsKey("ptPN"))
+            if (SubmittedValues.ContainsKey("ptPN"))
             {
-                if (d["ptPN"].Length == 0)
+                if (SubmittedValues["ptPN"].Length == 0)
                 {
                     response = "Part number for logic part was not specified.";
                     Log.Error(response);
@@ -648,38 +648,38 @@ namespace TELRERIX.Forms
 
             // isLibraryPart reflects the last library lookup, which runs when the part number box
             // loses focus.
-            if (d["LogicRequired"] == "YES")
+            if (SubmittedValues["LogicRequired"] == "YES")
             {
                 if (isLibraryPart)
                 {
                     Log.Info("Setting symbol status to 'reuse'.");
-                    d["Status"] = RequestStatusCodes.StatusReuse.ToString();
+                    SubmittedValues["Status"] = RequestStatusCodes.StatusReuse.ToString();
                 }
                 else
                 {
-                    d["Status"] = RequestStatusCodes.StatusRequested.ToString();
+                    SubmittedValues["Status"] = RequestStatusCodes.StatusRequested.ToString();
                 }
             }
             else
             {
-                d["Status"] = RequestStatusCodes.StatusNotRequired.ToString();
+                SubmittedValues["Status"] = RequestStatusCodes.StatusNotRequired.ToString();
             }
 
-            if (d["FootprintRequired"] == "YES")
+            if (SubmittedValues["FootprintRequired"] == "YES")
             {
                 if (isLibraryPart)
                 {
                     Log.Info("Setting symbol status to 'reuse'.");
-                    d["FootprintStatus"] = RequestStatusCodes.StatusReuse.ToString();
+                    SubmittedValues["FootprintStatus"] = RequestStatusCodes.StatusReuse.ToString();
                 }
                 else
                 {
-                    d["FootprintStatus"] = RequestStatusCodes.StatusRequested.ToString();
+                    SubmittedValues["FootprintStatus"] = RequestStatusCodes.StatusRequested.ToString();
                 }
             }
             else
             {
-                d["FootprintStatus"] = RequestStatusCodes.StatusNotRequired.ToString();
+                SubmittedValues["FootprintStatus"] = RequestStatusCodes.StatusNotRequired.ToString();
             }
 
             return response;

@@ -552,7 +552,7 @@ namespace TELRERIX.Forms
                 return;
             }
 
-            // The order status selection has been changed.
+            // The priority selection has been changed.
             EnableUpdate();
 
             Log.Info($"Request priority has changed from '{savedValue}' to '{cmb.SelectedItem}'.");
@@ -938,7 +938,7 @@ namespace TELRERIX.Forms
             // only because the loaded value matches the stored one.
             _isLoading = true;
 
-            LoadOrderStatusComboBox();
+            LoadPriorityComboBox();
             LoadComponentStatusComboBoxes();
 
             // Data objects and all the controls are setup. Populate the form panels.
@@ -1089,9 +1089,9 @@ namespace TELRERIX.Forms
         /// Appended without clearing. This order fixes the index mapping PopulateTopPanel uses when
         /// it selects level minus one.
         /// </summary>
-        private void LoadOrderStatusComboBox()
+        private void LoadPriorityComboBox()
         {
-            // Build order status combo box options.
+            // Build priority combo box options.
             cmbPriority.Items.Add("Showstopper");
             cmbPriority.Items.Add("High");
             cmbPriority.Items.Add("Normal");

@@ -210,12 +210,12 @@ namespace TELRERIX.Forms
                     }
                     else
                     {
-                        //Add all of the status values except for status code 3
-                        foreach (var codeText in RequestStatusCodes.RequestStatusCodeList)
+                        //Add all of the status values except for Checked Out
+                        foreach (var statusCode in RequestStatusCodes.RequestStatusCodeList)
                         {
-                            // Status code 3 is never offered to non-customer users.
-                            if (codeText.Code == 3) continue;
-                            valueItems.Add(codeText.CodeText);
+                            // Checked Out is never offered to non-customer users.
+                            if (statusCode.Code == RequestStatusCodes.StatusCheckedOut) continue;
+                            valueItems.Add(statusCode.CodeText);
                         }
                     }
                 }
@@ -264,7 +264,7 @@ namespace TELRERIX.Forms
                 // The controls are added to the panel after the loop, so they always follow the
                 // Request ID and Contact Name labels.
                 UserControls.Add(requestItemUserControl);
-                requestItemUserControl.OnChangedEvent += UcOnOnChangedEvent;
+                requestItemUserControl.OnChangedEvent += Uc_OnChangedEvent;
             }
 
             // Add the request items
@@ -339,7 +339,7 @@ namespace TELRERIX.Forms
         /// Update is only ever switched on here. It is not switched off again if a change is
         /// undone.
         /// </summary>
-        private void UcOnOnChangedEvent(object sender, EventArgs eventArgs)
+        private void Uc_OnChangedEvent(object sender, EventArgs eventArgs)
         {
             // check to see if anything has changed
             foreach (var ui in UserControls)
@@ -446,9 +446,7 @@ namespace TELRERIX.Forms
             // The values become a flat JSON object, for example {"Id":"1234","Priority":"High"}.
             var data = JsonConvert.SerializeObject(values);
 
-            var error = FormRequestViewEditController.RestUpdateRequest(data);
-
-            return error;
+            return FormRequestViewEditController.RestUpdateRequest(data);
         }
 
         /// <summary>

@@ -41,10 +41,10 @@ namespace TELRERIX.Forms
                 theDialog.RestoreDirectory = true;
                 if (theDialog.ShowDialog() == DialogResult.OK)
                 {
-                    string[] fileToReturn = theDialog.FileNames;
-                    if(fileToReturn.Length > 0)
+                    string[] selectedFiles = theDialog.FileNames;
+                    if(selectedFiles.Length > 0)
                     {
-                        AddFiles(fileToReturn);
+                        AddFiles(selectedFiles);
                         // Import becomes available only once at least one path has been queued.
                         btnImportList.Enabled = true;
                     }
@@ -61,9 +61,9 @@ namespace TELRERIX.Forms
 
             // Copies the queue into an array in the same order. An empty queue gives a zero-length
             // array, which UploadCsvFiles reports as "No files selected."
-            foreach(string part in _files){
+            foreach(string file in _files){
                  Array.Resize(ref filesToImport, filesToImport.Length + 1);
-                 filesToImport[filesToImport.Length - 1] = part;
+                 filesToImport[filesToImport.Length - 1] = file;
             }
             UploadCsvFiles(filesToImport);
         }
@@ -103,7 +103,7 @@ namespace TELRERIX.Forms
             foreach(string file in files){
                 // Find returns null when no queued path matches, so each path is added only once.
                 // The match is exact and case-sensitive, so "C:\a.csv" and "c:\a.csv" both get in.
-                if(_files.Count <= 0 || string.IsNullOrEmpty(_files.Find( pred => pred == file))){
+                if(_files.Count <= 0 || string.IsNullOrEmpty(_files.Find( queued => queued == file))){
                     _files.Add(file);
                     listBoxFiles.Items.Add(file);
                 }

@@ -172,8 +172,8 @@ namespace TELRERIX.Forms
                     //return if that is desired
                     if (Directory.Exists(FileList[0]))
                     {
-                        var returnZip = zipFiles(FileList);
-                        Result = UploadZip(returnZip) == 0 ? ResultState.Ok : ResultState.Error;
+                        var zipPath = zipFiles(FileList);
+                        Result = UploadZip(zipPath) == 0 ? ResultState.Ok : ResultState.Error;
                         return;
                     }
 
@@ -250,9 +250,9 @@ namespace TELRERIX.Forms
                 {
                     // Three or more items are all packed into one temp archive and uploaded as the
                     // release ZIP.
-                    var returnZip = zipFiles(FileList);
+                    var zipPath = zipFiles(FileList);
                     //user passed in some files, make zip and call upload zip
-                    if (UploadZip(returnZip) != 0)
+                    if (UploadZip(zipPath) != 0)
                     {
                         Log.Error("Unable to upload the ZIP file.");
                         Result = ResultState.Error;

@@ -83,7 +83,7 @@ namespace TELRERIX.Forms
             // exactly, compared ordinally and case-sensitively.
             if (txtPassword_1.Text.Length >= 6 && txtPassword_2.Text.Length >= 6)
             {
-                btnApply.Enabled = (string.Equals(txtPassword_1.Text, txtPassword_2.Text)) ? true : false;
+                btnApply.Enabled = string.Equals(txtPassword_1.Text, txtPassword_2.Text);
             }
             else
             {

@@ -85,7 +85,7 @@ public class RequestTests
         Submit(panel);
 
         Assert.Equal(DialogResult.OK, form.DialogResult);
-        var d = FormPartRequest.d;
+        var d = FormPartRequest.SubmittedValues;
         Assert.Equal(RequestStatusCodes.StatusRequested.ToString(), d["Status"]);
         Assert.Equal(RequestStatusCodes.StatusNotRequired.ToString(), d["FootprintStatus"]);
         Assert.Equal("Acme Robotics", d["Company"]);
@@ -120,8 +120,8 @@ public class RequestTests
             Check(panel, "SCH Required");
             Check(panel, "FP Required");
             Submit(panel);
-            Assert.Equal(RequestStatusCodes.StatusReuse.ToString(), FormPartRequest.d["Status"]);
-            Assert.Equal(RequestStatusCodes.StatusReuse.ToString(), FormPartRequest.d["FootprintStatus"]);
+            Assert.Equal(RequestStatusCodes.StatusReuse.ToString(), FormPartRequest.SubmittedValues["Status"]);
+            Assert.Equal(RequestStatusCodes.StatusReuse.ToString(), FormPartRequest.SubmittedValues["FootprintStatus"]);
         }
 
         var parts = new[] { "LM317T", "LM317" }
