@@ -602,15 +602,14 @@ namespace TELRERIX.Data
                     var encode = Encoding.GetEncoding("utf-8");
                     var readStream = new StreamReader(stream, encode);
 
-                    var read = new char[256];
+                    var buffer = new char[256];
                     // Reads 256 characters at a time; for example, 600 characters arrive as reads
                     // of 256, 256 and 88.
-                    var count = readStream.Read(read, 0, 256);
+                    var count = readStream.Read(buffer, 0, 256);
                     while (count > 0)
                     {
-                        var str = new String(read, 0, count);
-                        result += str;
-                        count = readStream.Read(read, 0, 256);
+                        result += new String(buffer, 0, count);
+                        count = readStream.Read(buffer, 0, 256);
                     }
                 }
                 catch (Exception ex)

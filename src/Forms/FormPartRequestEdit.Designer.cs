@@ -21,7 +21,7 @@ namespace TELRERIX.Forms
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormPartRequestEdit));
             this.lblContactName = new System.Windows.Forms.Label();
             this.TxtContactName = new System.Windows.Forms.TextBox();
-            this.lblCustomerReqestId = new System.Windows.Forms.Label();
+            this.lblCustomerRequestId = new System.Windows.Forms.Label();
             this.TxtCustomerRequestId = new System.Windows.Forms.TextBox();
             this.lblPriority = new System.Windows.Forms.Label();
             this.cmbPriority = new System.Windows.Forms.ComboBox();
@@ -101,14 +101,14 @@ namespace TELRERIX.Forms
             this.TxtContactName.Validating += new System.ComponentModel.CancelEventHandler(this.TxtContactName_Validating);
             this.TxtContactName.Validated += new System.EventHandler(this.TxtContactName_Validated);
             // 
-            // lblCustomerReqestId
+            // lblCustomerRequestId
             // 
-            this.lblCustomerReqestId.Location = new System.Drawing.Point(11, 62);
-            this.lblCustomerReqestId.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.lblCustomerReqestId.Name = "lblCustomerReqestId";
-            this.lblCustomerReqestId.Size = new System.Drawing.Size(68, 32);
-            this.lblCustomerReqestId.TabIndex = 2;
-            this.lblCustomerReqestId.Text = "Customer Request No.";
+            this.lblCustomerRequestId.Location = new System.Drawing.Point(11, 62);
+            this.lblCustomerRequestId.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.lblCustomerRequestId.Name = "lblCustomerRequestId";
+            this.lblCustomerRequestId.Size = new System.Drawing.Size(68, 32);
+            this.lblCustomerRequestId.TabIndex = 2;
+            this.lblCustomerRequestId.Text = "Customer Request No.";
             // 
             // TxtCustomerRequestId
             // 
@@ -718,7 +718,7 @@ namespace TELRERIX.Forms
             this.Controls.Add(this.cmbPriority);
             this.Controls.Add(this.lblPriority);
             this.Controls.Add(this.TxtCustomerRequestId);
-            this.Controls.Add(this.lblCustomerReqestId);
+            this.Controls.Add(this.lblCustomerRequestId);
             this.Controls.Add(this.TxtContactName);
             this.Controls.Add(this.lblContactName);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -772,7 +772,7 @@ namespace TELRERIX.Forms
         private System.Windows.Forms.Panel panelSchematic;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.CheckBox cbSchematicRequired;
-        private System.Windows.Forms.Label lblCustomerReqestId;
+        private System.Windows.Forms.Label lblCustomerRequestId;
         private System.Windows.Forms.TextBox TxtCustomerRequestId;
         private System.Windows.Forms.Label lblPriority;
         private System.Windows.Forms.ComboBox cmbPriority;
