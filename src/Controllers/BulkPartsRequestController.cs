@@ -154,9 +154,9 @@ namespace TELRERIX.Controllers
             });
         }
 
-        private static void InitColumnDefaults(int selectedRow)
+        private static void InitColumnDefaults(int rowIndex)
         {
-            _grid.Rows[selectedRow].Cells["Priority"].Value = Priorities[2];
+            _grid.Rows[rowIndex].Cells["Priority"].Value = Priorities[2];
         }
     }
 }

@@ -353,7 +353,7 @@ namespace TELRERIX.Controllers
                 return;
             }
 
-            var stat = new FormUpdateStatus {StartPosition = FormStartPosition.CenterParent};
+            var statusForm = new FormUpdateStatus {StartPosition = FormStartPosition.CenterParent};
             FormUpdateStatus.Component = 1; // default to schematic
             var symbolRequired = view.SelectedRows[0].Cells["SYM Required"].Value.ToString().ToUpper();
             var footprintRequired = view.SelectedRows[0].Cells["FP Required"].Value.ToString().ToUpper();
@@ -362,7 +362,7 @@ namespace TELRERIX.Controllers
             FormUpdateStatus.IsCompanyUser = MainController.UserProfile.IsCysavexUser;
 
             FormUpdateStatus.NewStatus = "";
-            if (stat.ShowDialog() != DialogResult.OK) return;
+            if (statusForm.ShowDialog() != DialogResult.OK) return;
 
             int status = RequestStatusCodes.GetKeyFromValue(FormUpdateStatus.NewStatus);
             var gridRow = view.SelectedRows[0];

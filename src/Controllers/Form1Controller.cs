@@ -13,7 +13,7 @@ namespace TELRERIX.Controllers
     internal class Form1Controller
     {
         private static readonly ILog Log =
-            log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod()?.DeclaringType);
+            LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod()?.DeclaringType);
 
         // Define paths to some directories where required files will be stored
         public static readonly string DownloadsDir =
@@ -76,7 +76,7 @@ namespace TELRERIX.Controllers
             return uniqueName;
         }
 
-        public static string CombineSelectedZipFiles(List<PartRequestKey> payload)
+        public static string CombineSelectedZipFiles(List<PartRequestKey> requests)
         {
             string archiveName = GetUniqueArchiveName();
             Log.Info("Building bulk archive file '" + archiveName + "'");
@@ -85,7 +85,7 @@ namespace TELRERIX.Controllers
                 using (var bulkArchive = new ZipArchive(fs, ZipArchiveMode.Create))
                 {
                     Log.Debug("Zip archive '" + archiveName + "' is open.");
-                    foreach (var request in payload)
+                    foreach (var request in requests)
                     {
                         Log.Debug("Processing part request file " + request.Id);
                         using (var workingStream = new FileStream(request.RequestReleaseArchivePath, FileMode.Open))
@@ -97,14 +97,14 @@ namespace TELRERIX.Controllers
                                 foreach (var entry in zip.Entries)
                                 {
                                     Log.Debug("Creating entry for " + request.CustomerRequestId + "/" + entry.FullName);
-                                    var file = bulkArchive.CreateEntry(request.CustomerRequestId + "/" + entry.FullName);
+                                    var bulkEntry = bulkArchive.CreateEntry(request.CustomerRequestId + "/" + entry.FullName);
 
                                     Log.Debug("Adding $" + entry.FullName + " to the archive.");
-                                    using (var originalFileStream = file.Open())
+                                    using (var bulkEntryStream = bulkEntry.Open())
                                     {
-                                        using (var individualZipFileStream = entry.Open())
+                                        using (var sourceEntryStream = entry.Open())
                                         {
-                                            individualZipFileStream.CopyTo(originalFileStream);
+                                            sourceEntryStream.CopyTo(bulkEntryStream);
                                         }
                                     }
                                 }

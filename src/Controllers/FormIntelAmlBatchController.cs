@@ -96,7 +96,7 @@ internal class FormIntelAmlBatchController
             DataSource = new List<string>(priorities.Keys)
         };
         row.Cells.Add(cellPriority);
-        List<string> substitutions = new()
+        List<string> standards = new()
         {
             "ICL 2.0",
             "IPC Least",
@@ -108,8 +108,8 @@ internal class FormIntelAmlBatchController
             "SD1",
             "SD2"
         };
-        DataGridViewComboBoxCell cellSubstitutions = CreateGridCombobox(substitutions);
-        row.Cells.Add(cellSubstitutions);
+        DataGridViewComboBoxCell cellStandard = CreateGridCombobox(standards);
+        row.Cells.Add(cellStandard);
         row.Cells.Add(CreateGridTextbox("INTL-345456"));
         row.Cells.Add(CreateGridTextbox("This is a testing component"));
         GridView.Rows.Add(row);

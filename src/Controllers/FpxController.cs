@@ -277,9 +277,9 @@ public static class FpxController
         while ((dataLine = file.ReadLine()) != null)
         {
             var dataFields = dataLine.Split('\t');
-            // ParseFpxFile never returns null, so every data line, including a blank one, becomes
+            // ParseFpxLine never returns null, so every data line, including a blank one, becomes
             // a part.
-            var part = ParseFpxFile(headerFields, dataFields);
+            var part = ParseFpxLine(headerFields, dataFields);
             if (part != null)
             {
                 fpxParts.Add(part);
@@ -292,7 +292,7 @@ public static class FpxController
     /// Matches fields to headers by position without regard to case. A data line with fewer fields
     /// than headers throws ArgumentOutOfRangeException.
     /// </summary>
-    private static Part ParseFpxFile(IReadOnlyList<string> headers, IReadOnlyList<string> data)
+    private static Part ParseFpxLine(IReadOnlyList<string> headers, IReadOnlyList<string> data)
     {
         Part retval = new();
         for (var i = 0; i < headers.Count; i++)

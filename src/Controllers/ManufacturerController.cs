@@ -105,7 +105,7 @@ internal class ManufacturerController
     /// </summary>
     private static bool LoadList()
     {
-        var results = false;
+        var loaded = false;
         try
         {
             var response = RestEndpoints.GetManufacturers();
@@ -118,7 +118,7 @@ internal class ManufacturerController
             if (response != string.Empty)
             {
                 ManufacturerList = JsonConvert.DeserializeObject<List<Manufacturer>>(response);
-                results = true;
+                loaded = true;
                 Log.Info($"Loaded {ManufacturerList.Count} company definitions.");
             }
         }
@@ -129,6 +129,6 @@ internal class ManufacturerController
             ManufacturerList = new List<Manufacturer>();
         }
 
-        return results;
+        return loaded;
     }
 }

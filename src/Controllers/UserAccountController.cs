@@ -34,7 +34,7 @@ internal static class UserAccountController
     /// </summary>
     /// <param name="password">The encrypted user password.</param>
     /// <returns>True if succefully changes the password.</returns>
-    public static bool UpdatePassword(int primaryId, string profileName, string password)
+    public static bool UpdatePassword(int userId, string profileName, string password)
     {
         Log.Info("Updating user password.");
 
@@ -46,7 +46,7 @@ internal static class UserAccountController
         };
 
         // This is updating not only the password but also the account name
-        var response = RestEndpoints.UpdateUserPassword(primaryId, JsonConvert.SerializeObject(payload));
+        var response = RestEndpoints.UpdateUserPassword(userId, JsonConvert.SerializeObject(payload));
         if (response.Length == 0)
             return false;
         Log.Warn("Something did not go well");

@@ -182,7 +182,7 @@ namespace TELRERIX.Data
         {
             // This Uri is built before the flags change and is discarded; the Uri that is returned
             // is built after the change.
-            var x = new Uri(url);
+            _ = new Uri(url);
 
             // GetSyntax and m_Flags are private members of UriParser, so if either lookup returns
             // null, the flags are left as they are.
@@ -1047,9 +1047,9 @@ namespace TELRERIX.Data
                 {
                     if (resp.StatusCode == HttpStatusCode.OK)
                     {
-                        var data = resp.GetResponseStream();
-                        if (data != null)
-                            return new StreamReader(data).ReadToEnd();
+                        var stream = resp.GetResponseStream();
+                        if (stream != null)
+                            return new StreamReader(stream).ReadToEnd();
                     }
                 }
             }

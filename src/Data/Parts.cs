@@ -45,7 +45,7 @@ namespace TELRERIX.Data
         /// Every request made here carries the fixed app id plus the current session id and token,
         /// read at creation time.
         /// </summary>
-        public static System.Net.WebRequest Create(Uri uri)
+        public static WebRequest Create(Uri uri)
         {
             var webReq = WebRequest.Create(uri);
             webReq.Headers["AUTHID"] = CADQID;
@@ -55,7 +55,7 @@ namespace TELRERIX.Data
             return webReq;
         }
 
-        public static System.Net.WebRequest Create(string url)
+        public static WebRequest Create(string url)
         {
             // Throws UriFormatException if the string is not an absolute URI.
             return Create(new Uri(url));
@@ -65,7 +65,7 @@ namespace TELRERIX.Data
         /// Explicit interface form so the type can be registered as a WebRequest creator; it routes
         /// to the static Create.
         /// </summary>
-        System.Net.WebRequest IWebRequestCreate.Create(Uri uri)
+        WebRequest IWebRequestCreate.Create(Uri uri)
         {
             return Create(uri);
         }
@@ -157,26 +157,26 @@ namespace TELRERIX.Data
         /// </summary>
         string[] priorities = { "Showstopper", "High", "Normal", "Low" };
 
-        public PriorityWrapper(string p)
+        public PriorityWrapper(string priority)
         {
             // An empty string is kept as is because Substring(0, 1) would throw on it.
-            if (p == "")
+            if (priority == "")
             {
-                _priority = p;
+                _priority = priority;
                 return;
             }
             // Normalises case so "HIGH" or "high" become "High" and match the priority list; a
             // null string throws here.
-            _priority = p.Substring(0, 1).ToUpper() + p.Substring(1).ToLower();
+            _priority = priority.Substring(0, 1).ToUpper() + priority.Substring(1).ToLower();
         }
 
         /// <summary>
         /// Lets a plain string be passed wherever a PriorityWrapper is expected, with the same
         /// casing rules.
         /// </summary>
-        public static implicit operator PriorityWrapper(string p)
+        public static implicit operator PriorityWrapper(string priority)
         {
-            return new PriorityWrapper(p);
+            return new PriorityWrapper(priority);
         }
 
         /// <summary>

@@ -162,11 +162,11 @@ namespace TELRERIX.Data
         /// <summary>
         ///     Gets a request's part number.
         /// </summary>
-        /// <param name="request">Request ID.</param>
+        /// <param name="requestId">Request ID.</param>
         /// <returns>Part number as a string.</returns>
-        public static string GetRequestPartNumber(int request)
+        public static string GetRequestPartNumber(int requestId)
         {
-            var url = GetUrl($"v3/request/partnumber/{request}");
+            var url = GetUrl($"v3/request/partnumber/{requestId}");
             var resp = HttpIo.HttpGetJsonEndpoint(url);
 
             Log.Debug($"GetPartNumber returned: {resp}.");
@@ -184,11 +184,11 @@ namespace TELRERIX.Data
         /// <summary>
         ///     Grabs details on a standard release file.
         /// </summary>
-        /// <param name="request">ID of the release file.</param>
+        /// <param name="requestId">Request ID.</param>
         /// <returns>Returns a serialized object of the release file stored in the database.</returns>
-        public static Dictionary<string, string> GetRequestReleaseFileDetails(int request)
+        public static Dictionary<string, string> GetRequestReleaseFileDetails(int requestId)
         {
-            var url = GetUrl($"api/v4/request/release/details/{request}");
+            var url = GetUrl($"api/v4/request/release/details/{requestId}");
             var resp = HttpIo.HttpGetJsonEndpoint(url);
             Log.Debug($"GetRequestReleaseFileDetails returned: {resp}.");
             // No null check here, unlike the part number lookup; the deserialiser's handling of a
@@ -199,11 +199,11 @@ namespace TELRERIX.Data
         /// <summary>
         ///     Grabs details of a FPX file.
         /// </summary>
-        /// <param name="request">Request ID.</param>
+        /// <param name="requestId">Request ID.</param>
         /// <returns>Returns a serialized dictionary of the file details stored in the database.</returns>
-        public static Dictionary<string, string> GetRequestFpxFileDetails(int request)
+        public static Dictionary<string, string> GetRequestFpxFileDetails(int requestId)
         {
-            var url = GetUrl($"api/v4/request/fpx/details/{request}");
+            var url = GetUrl($"api/v4/request/fpx/details/{requestId}");
             var resp = HttpIo.HttpGetJsonEndpoint(url);
             Log.Debug($"GetRequestFpxFileDetails returned: {resp}.");
             // Same unchecked deserialisation as the release file details.
@@ -577,7 +577,7 @@ namespace TELRERIX.Data
         {
             // The manufacturer name is URL-encoded into the path and the body is empty, so names
             // with spaces or slashes stay in one segment.
-            return HttpIo.PostEndpoint(GetUrl("v2/mfg") + "/" + System.Net.WebUtility.UrlEncode(manufacturer),
+            return HttpIo.PostEndpoint(GetUrl("v2/mfg") + "/" + WebUtility.UrlEncode(manufacturer),
                 string.Empty);
         }
 
@@ -606,7 +606,7 @@ namespace TELRERIX.Data
         public static string UpdateManufacturer(int id, string manufacturer)
         {
             // The new name is URL-encoded as the last path segment; the body is sent empty.
-            return HttpIo.PutEndpoint(GetUrl("v2/mfg") + "/" + id.ToString() + "/" + System.Net.WebUtility.UrlEncode(manufacturer), string.Empty);
+            return HttpIo.PutEndpoint(GetUrl("v2/mfg") + "/" + id.ToString() + "/" + WebUtility.UrlEncode(manufacturer), string.Empty);
         }
 
     }

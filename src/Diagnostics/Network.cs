@@ -69,7 +69,7 @@ namespace TELRERIX.Diagnostics
         [Obsolete("There is no replacement for this method")]
         public static bool IsConnected()
         {
-            return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
+            return NetworkInterface.GetIsNetworkAvailable();
         }
     }
 }

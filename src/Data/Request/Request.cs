@@ -100,9 +100,9 @@ namespace TELRERIX.Data.Request
         /// <summary>
         /// Turns a zero-based PriorityText index back into the enum value.
         /// </summary>
-        private PriorityLevel GetPriorityLevelEnum(int level)
+        private PriorityLevel GetPriorityLevelEnum(int index)
         {
-            switch (level)
+            switch (index)
             {
                 case 0: return PriorityLevel.Showstopper;
                 case 1: return PriorityLevel.High;
