@@ -208,14 +208,14 @@ namespace TELRERIX.Forms
             }
 
             var parts = new List<Dictionary<string, string>>();
-            foreach (DataGridViewRow nr in dataGridView1.Rows)
+            foreach (DataGridViewRow row in dataGridView1.Rows)
             {
                 var part = new Dictionary<string, string>();
                 var valid = true;
                 var hasText = false;
-                foreach (DataGridViewCell c in nr.Cells)
+                foreach (DataGridViewCell cell in row.Cells)
                 {
-                    var name = c.OwningColumn.Name;
+                    var name = cell.OwningColumn.Name;
                     
                     // Cells whose column has no matching form item are left out of the request.
                     var item = Items.FirstOrDefault(x => x.dbName == name);
@@ -224,22 +224,22 @@ namespace TELRERIX.Forms
                         continue;
                     }
 
-                    if (c is DataGridViewCheckBoxCell)
+                    if (cell is DataGridViewCheckBoxCell)
                     {
                         if (item.values.Contains("YES") && item.values.Contains("NO"))
                         {
-                            part.Add(name, Convert.ToBoolean(c.Value) ? "YES" : "NO");
+                            part.Add(name, Convert.ToBoolean(cell.Value) ? "YES" : "NO");
                         }
                         else
                         {
-                            part.Add(name, Convert.ToBoolean(c.Value) ? "1" : "0");
+                            part.Add(name, Convert.ToBoolean(cell.Value) ? "1" : "0");
                         }
                     }
                     else
                     {
                         if (item.required > 0)
                         {
-                            if (c.Value == null || string.IsNullOrEmpty(c.Value.ToString()))
+                            if (cell.Value == null || string.IsNullOrEmpty(cell.Value.ToString()))
                             {
                                 valid = false;
                             }
@@ -247,7 +247,7 @@ namespace TELRERIX.Forms
 
                         // hasText becomes true once any text cell in the row is non-empty. Checkbox
                         // and drop-down values alone do not make a row count as filled.
-                        if (c is DataGridViewTextBoxCell && c.Value != null && !string.IsNullOrEmpty(c.Value.ToString()))
+                        if (cell is DataGridViewTextBoxCell && cell.Value != null && !string.IsNullOrEmpty(cell.Value.ToString()))
                         {
                             hasText = true;
                         }
@@ -255,7 +255,7 @@ namespace TELRERIX.Forms
                         // A value is recorded while no required cell so far has been empty.
                         if(valid)
                         {
-                            part.Add(name, c.Value?.ToString() ?? "");
+                            part.Add(name, cell.Value?.ToString() ?? "");
                         }
                     }
                 }
@@ -271,7 +271,7 @@ namespace TELRERIX.Forms
                 // is sent.
                 if (!valid)
                 {
-                    MessageBox.Show(string.Format("Row {0} does not have all required fields filled out.", dataGridView1.Rows.IndexOf(nr) + 1));
+                    MessageBox.Show(string.Format("Row {0} does not have all required fields filled out.", dataGridView1.Rows.IndexOf(row) + 1));
                     return;
                 }
 
@@ -304,7 +304,7 @@ namespace TELRERIX.Forms
                             "Please select either {0} or {1} on row {2}", 
                             Items.FirstOrDefault(x => x.dbName == "LogicRequired")?.friendlyName,
                             Items.FirstOrDefault(x => x.dbName == "FootprintRequired").friendlyName,
-                            dataGridView1.Rows.IndexOf(nr) + 1));
+                            dataGridView1.Rows.IndexOf(row) + 1));
                     return;
                 }
 
@@ -367,27 +367,25 @@ namespace TELRERIX.Forms
 
             // The image is written to a temp file as JPEG and uploaded under a random GUID name.
             // The returned URL uses a different path from the upload endpoint.
-            var img = Path.GetTempFileName();
-            var file = Guid.NewGuid() + ".jpg";
-            image.Save(img, ImageFormat.Jpeg);
+            var tempPath = Path.GetTempFileName();
+            var fileName = Guid.NewGuid() + ".jpg";
+            image.Save(tempPath, ImageFormat.Jpeg);
 
             // This turns off the Expect: 100-continue header, so the POST body is sent without
             // waiting for an interim server reply.
             ServicePointManager.Expect100Continue = false;
-            Log.InfoFormat("Uploading Image " + file);
-            HttpIo.HttpPostFile("https://www.parts-library.example/parts/PHP/images/upload/" + file, img);
-            File.Delete(img);
-            Log.InfoFormat("URL: https://www.parts-library.example/cadlibrarian/images/" + file);
-            return "https://www.parts-library.example/cadlibrarian/images/" + file;
+            Log.InfoFormat("Uploading Image " + fileName);
+            HttpIo.HttpPostFile("https://www.parts-library.example/parts/PHP/images/upload/" + fileName, tempPath);
+            File.Delete(tempPath);
+            Log.InfoFormat("URL: https://www.parts-library.example/cadlibrarian/images/" + fileName);
+            return "https://www.parts-library.example/cadlibrarian/images/" + fileName;
         }
 
         private void DataGridView1_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             // While a cell is being edited, keystrokes go to the editing text box instead of the
             // grid, so Ctrl+V has to be hooked there too.
-            if (!(e.Control is DataGridViewTextBoxEditingControl)) return;
-            var dgvTextBox = e.Control as DataGridViewTextBoxEditingControl;
-            if (dgvTextBox == null) return;
+            if (!(e.Control is DataGridViewTextBoxEditingControl dgvTextBox)) return;
 
             // Removes method before adding one. This avoids bugs of repitition.
             dgvTextBox.KeyDown -= DataGridView1_KeyDown;
@@ -441,11 +439,11 @@ namespace TELRERIX.Forms
         private void DataGridView1_MouseClick(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Right) return;
-            var r = dataGridView1.HitTest(e.X, e.Y).RowIndex;
-            if (r < 0) return;
-            var c = dataGridView1.HitTest(e.X, e.Y).ColumnIndex;
-            if (c < 0) return;
-            var cell = dataGridView1.Rows[r].Cells[c];
+            var rowIndex = dataGridView1.HitTest(e.X, e.Y).RowIndex;
+            if (rowIndex < 0) return;
+            var columnIndex = dataGridView1.HitTest(e.X, e.Y).ColumnIndex;
+            if (columnIndex < 0) return;
+            var cell = dataGridView1.Rows[rowIndex].Cells[columnIndex];
             // The menu opens only over a checkbox cell, but its actions apply to every selected
             // checkbox cell.
             if (!(cell is DataGridViewCheckBoxCell)) return;
@@ -542,9 +540,9 @@ namespace TELRERIX.Forms
                 var results = RestEndpoints.SearchLibrary(Json.Encode(req), 0, 10, 1);
                 // A hit is detected only by the absence of the text "No matches found" in the
                 // search response.
-                var bExists = !results.Contains("No matches found");
+                var isLibraryPart = !results.Contains("No matches found");
 
-                dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = bExists ? Color.LightGreen : Color.White;
+                dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = isLibraryPart ? Color.LightGreen : Color.White;
             }
         }
     }

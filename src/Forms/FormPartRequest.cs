@@ -427,7 +427,7 @@ namespace TELRERIX.Forms
                 }
                 else if (entry.Value.GetType() == typeof(ComboBox))
                 {
-                    SubmittedValues[entry.Key] = ValidateComboBoxValue((ComboBox)entry.Value, ((ComboBox)entry.Value).SelectedIndex, ((ComboBox)entry.Value).Text);
+                    SubmittedValues[entry.Key] = ValidateComboBoxValue((ComboBox)entry.Value, ((ComboBox)entry.Value).SelectedIndex, entry.Value.Text);
                 }
                 else if (entry.Value.GetType() == typeof(RichTextBox))
                 {
@@ -772,12 +772,12 @@ namespace TELRERIX.Forms
         /// <summary>
         /// Combo boxes other than Manufacturer pass their text through unchanged.
         /// </summary>
-        private static string ValidateComboBoxValue(ComboBox box, int key, string value)
+        private static string ValidateComboBoxValue(ComboBox box, int selectedIndex, string value)
         {
             if (box.Name != CONTROL_MANUFACTURER_NAME) return value;
             // The prompt sits at index 0, so choosing it submits an empty manufacturer, and the
             // validation rejects that.
-            if (key == 0 && value.Equals(MANUFACTURER_SELECT_PROMPT))
+            if (selectedIndex == 0 && value.Equals(MANUFACTURER_SELECT_PROMPT))
             {
                 return "";
             }
@@ -811,12 +811,11 @@ namespace TELRERIX.Forms
 
         private void PartNumberLeaveEventHandler(object sender, EventArgs e)
         {
-            // Controls[0] is panel1, the only control that InitializeComponent adds to the form.
-            var partNumber = Controls[0].Controls["tbPartNumber"].Text;
+            var partNumber = panel1.Controls["tbPartNumber"].Text;
 
             if (partNumber == string.Empty)
             {
-                Controls[0].Controls["tbPartNumber"].BackColor = Color.White;
+                panel1.Controls["tbPartNumber"].BackColor = Color.White;
                 isLibraryPart = false;
                 return;
             }
@@ -832,12 +831,12 @@ namespace TELRERIX.Forms
             // reuse.
             if (response.Contains("No matches found"))
             {
-                Controls[0].Controls["tbPartNumber"].BackColor = Color.White;
+                panel1.Controls["tbPartNumber"].BackColor = Color.White;
                 isLibraryPart = false;
             }
             else
             {
-                Controls[0].Controls["tbPartNumber"].BackColor = Color.LightGreen;
+                panel1.Controls["tbPartNumber"].BackColor = Color.LightGreen;
                 isLibraryPart = true;
             }
         }

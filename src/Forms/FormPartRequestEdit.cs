@@ -517,8 +517,6 @@ namespace TELRERIX.Forms
 
         private void DtRequestDate_ValueChanged(object sender, EventArgs e)
         {
-            var thePicker = (DateTimePicker)sender;
-
             var requestDate = DateTime.Parse(_order["requestDate"]);
 
             if (dtRequestDate.Value == requestDate)
@@ -529,7 +527,7 @@ namespace TELRERIX.Forms
             // The request date has been changed.
             EnableUpdate();
 
-            Log.Info($"Request date has changed from '{requestDate}' to '{thePicker.Text}'.");
+            Log.Info($"Request date has changed from '{requestDate}' to '{dtRequestDate.Text}'.");
         }
 
         private void CmbPriority_SelectedValueChanged(object sender, EventArgs e)
@@ -614,8 +612,6 @@ namespace TELRERIX.Forms
                 return;
             }
 
-            var thePicker = (DateTimePicker)sender;
-
             var schematicDate = _order["symbolDeliveryDate"] == string.Empty ? DateTime.Parse(_order["requestDate"]) : DateTime.Parse(_order["symbolDeliveryDate"]);
 
             if (dtSchDeliveryDate.Value == schematicDate)
@@ -626,7 +622,7 @@ namespace TELRERIX.Forms
             // The symbol delivery date has been changed.
             EnableUpdate();
 
-            Log.Info($"Symbol scheduled delivery date has changed from '{schematicDate}' to '{thePicker.Text}'.");
+            Log.Info($"Symbol scheduled delivery date has changed from '{schematicDate}' to '{dtSchDeliveryDate.Text}'.");
         }
 
         private void CbFootprintRequired_CheckedChanged(object sender, EventArgs e)
@@ -679,8 +675,6 @@ namespace TELRERIX.Forms
                 return;
             }
 
-            var thePicker = (DateTimePicker)sender;
-
             // An empty stored date is compared against the request date, the same value
             // PopulateFootprintPanel puts in the picker, so an untouched picker is not counted as
             // an edit.
@@ -694,7 +688,7 @@ namespace TELRERIX.Forms
             // The footprint delivery date has been changed.
             EnableUpdate();
 
-            Log.Info($"Footprint scheduled delivery date has changed from '{footprintDate}' to '{thePicker.Text}'.");
+            Log.Info($"Footprint scheduled delivery date has changed from '{footprintDate}' to '{dtFootprintScheduledDeliveryDate.Text}'.");
         }
 
         private void CmbStandard_SelectedIndexChanged(object sender, EventArgs e)
@@ -705,12 +699,12 @@ namespace TELRERIX.Forms
                 return;
             }
 
-            var cb = (ComboBox)sender;
+            var theCombo = (ComboBox)sender;
 
             var savedValue = _order["standard"];
 
             // CmbStandard is a drop-down list, so its Text is the selected designer item.
-            if (cb.Text == savedValue)
+            if (theCombo.Text == savedValue)
             {
                 return;
             }
@@ -718,7 +712,7 @@ namespace TELRERIX.Forms
             // The standard has been changed.
             EnableUpdate();
 
-            Log.Info($"Standard has changed from '{savedValue}' to '{cb.Text}'.");
+            Log.Info($"Standard has changed from '{savedValue}' to '{theCombo.Text}'.");
         }
 
         #endregion Other Form Control Events

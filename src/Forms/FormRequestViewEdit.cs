@@ -165,7 +165,7 @@ namespace TELRERIX.Forms
             // Using the other Items, create the editable items
             foreach (var partItem in Items.Where(x => !_skipColumns.Contains(x.dbName)))
             {
-                var isHeader = false;
+                var isPriority = false;
                 var uctype = RequestItemUC.RequestItemUCType.Textbox;
                 List<string> valueItems = null;
 
@@ -173,7 +173,7 @@ namespace TELRERIX.Forms
                 {
                     uctype = RequestItemUC.RequestItemUCType.Combobox;
                     valueItems = new List<string> { "Showstopper", "High", "Normal", "Low" };
-                    isHeader = true;
+                    isPriority = true;
                 }
 
                 else if (YesNoColumns.Contains(partItem.dbName, StringComparer.OrdinalIgnoreCase))
@@ -225,7 +225,7 @@ namespace TELRERIX.Forms
                 var enabled = !AlwaysReadOnlyColumns.Contains(partItem.dbName, StringComparer.OrdinalIgnoreCase) &&
                               (CanEdit || AnyoneCanEdit.Contains(partItem.dbName));
 
-                var requestItemUserControl = new RequestItemUC(enabled ? uctype : RequestItemUC.RequestItemUCType.Label, enabled, isHeader);
+                var requestItemUserControl = new RequestItemUC(enabled ? uctype : RequestItemUC.RequestItemUCType.Label, enabled, isPriority);
 
                 // The switch uses uctype rather than the type passed to the constructor, so
                 // handlers are attached even when the field is shown as a label.

@@ -45,10 +45,10 @@ namespace TELRERIX.Forms
         {
             // Runs at Load so the owner and the dialog's final size are both known before the
             // window is placed.
-            SetStartingWindowsPosition();
+            SetStartingWindowPosition();
         }
 
-        private void SetStartingWindowsPosition()
+        private void SetStartingWindowPosition()
         {
             if (Owner != null)
             {

@@ -39,8 +39,6 @@ namespace TELRERIX.Forms
             InitializeComponent();
         }
 
-        private String _Value { get; set; }
-        private String _Title { get; set; }
         private Boolean CanEdit { get; set; }
         private Boolean IsPriority { get; set; }
 
@@ -52,18 +50,10 @@ namespace TELRERIX.Forms
         public RequestItem RequestItem { get; set; }
         public Boolean ZipEnabled { get; set; }
         public Boolean FpxEnabled { get; set; }
-        public String Value
-        {
-            get => _Value;
-            set => _Value = value;
-        }
+        public String Value { get; set; }
         private String InitialValue { get; set; }
 
-        public String Title
-        {
-            get => _Title;
-            set => _Title = value;
-        }
+        public String Title { get; set; }
         public List<String> ValueItems { get; set; }
         public RequestItemUCType Type { get; set; }
 
@@ -230,17 +220,17 @@ namespace TELRERIX.Forms
 
             // The text is set before any TextChanged handler is attached, so loading the value
             // neither raises OnChangedEvent nor marks the title as changed.
-            ValueControl.Text = _Value;
-            labelTitle.Text = _Title;
+            ValueControl.Text = Value;
+            labelTitle.Text = Title;
             // This baseline is what IsChanged compares against for the rest of the control's life.
-            InitialValue = _Value;
+            InitialValue = Value;
 
             // Set color
             if (IsPriority)
             {
                 // Matches ignoring case; any other priority gets white. A null value throws here
                 // when IsPriority is set.
-                switch (_Value.ToUpper())
+                switch (Value.ToUpper())
                 {
                     case "SHOWSTOPPER":
                         ValueControl.BackColor = Color.Red;
@@ -265,11 +255,11 @@ namespace TELRERIX.Forms
 
         private void ValueControlPriorityOnTextChanged(object sender, EventArgs eventArgs)
         {
-            // Must run first so that _Value holds the new text before the colour is chosen from
+            // Must run first so that Value holds the new text before the colour is chosen from
             // it.
             ValueControlOnTextChanged(sender, eventArgs);
 
-            switch (_Value.ToUpper())
+            switch (Value.ToUpper())
             {
                 case "SHOWSTOPPER":
                     ValueControl.BackColor = Color.Red;
@@ -287,7 +277,7 @@ namespace TELRERIX.Forms
         {
             // Keeps Value in step with the control, so the Value getter returns the edited text
             // rather than the loaded one.
-            _Value = ValueControl.Text;
+            Value = ValueControl.Text;
 
             // Notify the form container
             OnChangedEvent?.Invoke(sender, eventArgs);
